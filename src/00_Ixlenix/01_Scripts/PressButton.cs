@@ -1,0 +1,153 @@
+using UnityEngine;
+
+public class PressButton : MonoBehaviour
+{
+	private Vector3 minScale;
+	private Vector3 maxScale;
+	private float elapsedTime = 0f;
+	private Vector3 targetScale;
+	private Vector3 initialScale;
+	private bool canActivate;
+	private bool hasTouched;
+	private Collider playerInside;
+	private int playersInside;
+	private void Start()
+	{
+		minScale = new Vector3(base.transform.parent.localScale.x, 0.1f, base.transform.parent.localScale.z);
+		maxScale = new Vector3(base.transform.parent.localScale.x, 3f, base.transform.parent.localScale.z);
+		targetScale = maxScale;
+		initialScale = base.transform.parent.localScale;
+		canActivate = true;
+		hasTouched = false;
+	}
+
+	private void Update()
+	{
+		if (elapsedTime <= 1f)
+		{
+			elapsedTime += Time.deltaTime * 2.5f;
+			base.transform.parent.localScale = Vector3.Lerp(initialScale, targetScale, elapsedTime);
+		}
+		if (base.transform.parent.localScale.y < 0.15 && canActivate)
+		{
+			TriggerEffect();
+			canActivate = false;
+		}
+		if (base.transform.parent.localScale.y > 1f && !canActivate)
+		{
+			canActivate = true;
+			if (base.transform.parent.localScale.y > 0.9f)
+			{
+				TriggerEffectExit();
+			}
+		}
+		if (playerInside != null && !playerInside.gameObject.activeInHierarchy)
+		{
+			ForceExit();
+		}
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		if (other.CompareTag("Player"))
+		{
+			playersInside++;
+			initialScale = base.transform.parent.localScale;
+			elapsedTime = 0f;
+			targetScale = minScale;
+			if (!hasTouched)
+			{
+				TriggerTouch();
+				hasTouched = true;
+			}
+		}
+	}
+
+	private void OnTriggerStay(Collider other)
+	{
+		if (other.CompareTag("Player"))
+		{
+			TriggerPress();
+		}
+	}
+
+	private void OnTriggerExit(Collider other)
+	{
+		if (other.CompareTag("Player"))
+		{
+			playersInside = Mathf.Max(0, playersInside - 1);
+			if (playersInside == 0)
+			{
+				DoExit();
+			}
+		}
+	}
+
+	private void ForceExit()
+	{
+		if (playerInside != null)
+		{
+			DoExit();
+			playerInside = null;
+		}
+	}
+
+	private void DoExit()
+	{
+		initialScale = base.transform.parent.localScale;
+		elapsedTime = 0f;
+		targetScale = maxScale;
+		hasTouched = false;
+		playerInside = null;
+		if (base.transform.parent.localScale.y > 0.9f)
+		{
+			TriggerEffectExit();
+		}
+	}
+
+	private void TriggerEffect()
+	{
+		IButton buttonComponent = GetButtonComponent();
+		if (buttonComponent != null)
+		{
+			buttonComponent.OnButtonPressed();
+		}
+	}
+
+	private void TriggerEffectExit()
+	{
+		IButton buttonComponent = GetButtonComponent();
+		if (buttonComponent != null)
+		{
+			buttonComponent.OnButtonExit();
+		}
+	}
+
+	private void TriggerTouch()
+	{
+		IButton buttonComponent = GetButtonComponent();
+		if (buttonComponent != null)
+		{
+			buttonComponent.OnButtonTouch();
+		}
+	}
+
+	private void TriggerPress()
+	{
+		IButton buttonComponent = GetButtonComponent();
+		if (buttonComponent != null)
+		{
+			buttonComponent.OnButtonPress();
+		}
+	}
+
+	private IButton GetButtonComponent()
+	{
+		Transform buttonRoot = base.transform.parent?.parent;
+		if (buttonRoot != null)
+		{
+			return buttonRoot.GetComponent<IButton>();
+		}
+		return null;
+	}
+}

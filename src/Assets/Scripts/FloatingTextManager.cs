@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class FloatingTextManager : MonoBehaviour
+{
+
+    [SerializeField]
+    private GameObject text;
+    public bool fromCenter; //Es true cuando queremos que salga de la esfera y no de la parte superior
+
+
+    public void ShowInfoText(string texto)
+    {
+        GameObject texto2 = Instantiate(text, transform.position, Quaternion.identity);
+        FloatingText floatingText = texto2.GetComponent<FloatingText>();
+        if (floatingText != null)
+        {
+            if (fromCenter)
+            {
+                floatingText.moveUp = transform.localScale.y / 4;
+                floatingText.moveForward = transform.localScale.z / 2 + 2;
+            }
+            else
+            {
+                floatingText.moveUp = transform.localScale.y / 2 + 1.5f;
+                floatingText.moveForward = 0;
+            }
+            floatingText.SetText(texto);
+
+        }
+
+    }
+}

@@ -1,0 +1,4 @@
+public enum BulletEffect
+{
+    NORMAL, XAXIS, YAXIS, ZAXIS
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum EstadoJugador { Disponible, Vivo, Muerto}

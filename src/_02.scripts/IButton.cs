@@ -1,0 +1,8 @@
+public interface IButton
+{
+    void OnButtonPressed();
+    void OnButtonExit();
+    void OnButtonTouch();
+
+    void OnButtonPress();
+}

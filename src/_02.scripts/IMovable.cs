@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IMovable
+{
+    void dislodgeObject(Vector3 entryPos);
+}

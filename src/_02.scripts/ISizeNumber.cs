@@ -1,0 +1,4 @@
+public interface ISizeNumber
+{
+    void SetNumber(float number);
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface Interactable   {
+    void Interaction(GameObject caller);
+}

@@ -1,0 +1,1 @@
+public enum DisassembleType { Normal, MainCube, MovableCube}
