@@ -38,7 +38,7 @@ public class SizeNumberConstructCube : MonoBehaviour, ISizeNumber
 	}
 
 	public void changeNumbersSize(Vector3 newSize, float digits){
-		Transform[] Caras = transform.GetDeepChild(0).GetAllChildren();
+		var Caras = transform.GetDeepChild(0).GetAllChildren();
 
 		foreach(Transform cara in Caras){
 			Transform texto = cara.GetDeepChild(0, 0);

@@ -36,6 +36,7 @@ public class GameManager : MonoBehaviour
         {
             Instance = this;
             DontDestroyOnLoad(gameObject);
+            SceneManager.sceneLoaded += OnSceneLoaded;
             PlayerPrefs.DeleteKey("initialVolumeSet");
             PlayerPrefs.Save();
 

@@ -1,1 +1,1 @@
-public enum DisassembleType { Normal, MainCube, MovableCube}
+public enum DisassembleType { NormalCube, MainCube, MovableCube}

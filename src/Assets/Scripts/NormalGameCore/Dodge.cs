@@ -234,6 +234,7 @@ public class Dodge : MonoBehaviour
 
             timeManager.NormalTime();
             inDodgeSlow = false;
+            inDodge = false;
             countDodgeSlow = maxDodgeSlow;
             transform.GetComponent<MeshRenderer>().material = materialOriginal;
 

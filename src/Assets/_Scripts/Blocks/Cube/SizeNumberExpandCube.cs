@@ -86,7 +86,7 @@ public class SizeNumberExpandCube : MonoBehaviour, ISizeNumber
 
     private void SetNumberTxtSize(float number)
     {
-        ArrayList childList = TransformExtensions.GetAllChildren(TransformExtensions.GetDeepChild(transform, 0));
+        var childList = TransformExtensions.GetAllChildren(TransformExtensions.GetDeepChild(transform, 0));
 
         foreach(Transform cara in childList)
         {

@@ -1,0 +1,18 @@
+// Test plumbing: every test starts from a fresh stand-in (objects, time, scene, devices) and the tests
+// that share that static state run one at a time.
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected GameTest()
+    {
+        Loop.Reset();
+        Debug.unityLogger.logEnabled = false;
+    }
+
+    public void Dispose() => Loop.Reset();
+}
