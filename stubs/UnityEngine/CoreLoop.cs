@@ -81,6 +81,7 @@ namespace UnityEngine
         /// <summary>Clears every object, coroutine, timer and static setting: a fresh start for the next host run or test.</summary>
         public static void Reset()
         {
+            foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
             suspended = 0; fixedAccumulator = 0f;
             Time.now = Time.unscaledNow = Time.fixedNow = Time.scaledDelta = Time.unscaledDelta = 0f;
@@ -251,7 +252,7 @@ namespace UnityEngine
             if (m == null) return;
             object result;
             try { result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-            catch (TargetInvocationException e) { Debug.LogError($"{c.GetType().Name}.{name}: {e.InnerException}"); throw e.InnerException; }
+            catch (TargetInvocationException e) { Console.Error.WriteLine($"Exception in {c.GetType().Name}.{name}: {e.InnerException}"); return; } // Unity logs a script's exception and goes on
             if (result is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine);
         }
 
@@ -345,7 +346,7 @@ namespace UnityEngine
                 var top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Finish(co); Debug.LogError($"Coroutine in {co.owner?.GetType().Name}: {e}"); throw; }
+                catch (Exception e) { Finish(co); Console.Error.WriteLine($"Exception in a coroutine of {co.owner?.GetType().Name}: {e}"); return; }
                 if (co.done) return;
                 if (!more)
                 {

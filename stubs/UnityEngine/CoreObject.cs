@@ -18,7 +18,7 @@ namespace UnityEngine
 
         public int GetInstanceID() => instanceId;
         public override string ToString() => name;
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
+        public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && destroyed);
         public override int GetHashCode() => instanceId;
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
