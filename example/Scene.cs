@@ -90,7 +90,7 @@ public static class Host
         Make("DodgeZone", p.transform, typeof(BoxCollider), typeof(DodgeZone)).GetComponent<BoxCollider>().isTrigger = true;
         var dead = Make("Dead", p.transform, typeof(BoxCollider), typeof(Dead));
         dead.GetComponent<BoxCollider>().isTrigger = true;
-        dead.GetComponent<BoxCollider>().size = Vector3.one * 0.9f;
+        dead.GetComponent<BoxCollider>().size = Vector3.one * 1.1f;
         Make("InteractableZone", p.transform, typeof(BoxCollider), typeof(InteractableZone)).GetComponent<BoxCollider>().isTrigger = true;
         var eat = Make("BulletEat", p.transform, typeof(BoxCollider), typeof(BulletEat));
         eat.GetComponent<BoxCollider>().isTrigger = true;
@@ -117,7 +117,7 @@ public static class Host
         blocks.laserShoot = p.AddComponent<LaserShoot>();
         blocks.dodge = p.AddComponent<Dodge>();
         blocks.dodge.blockActions = blocks; blocks.dodge.jump = blocks.jump;
-        blocks.dodge.velocidad = 20f; blocks.dodge.timeDodge = 0.2f; blocks.dodge.treshHold = 0.3f; blocks.dodge.maxDodgeSlow = 1;
+        blocks.dodge.maxDodgeSlow = 2;
         blocks.dodge.materialOriginal = new Material("Player"); blocks.dodge.materialDodge = new Material("Dodge");
         blocks.change = p.AddComponent<Change>();
         blocks.turnOff = p.AddComponent<TurnOff>();

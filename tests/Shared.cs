@@ -12,6 +12,7 @@ public abstract class GameTest : IDisposable
     {
         Loop.Reset();
         Debug.unityLogger.logEnabled = false;
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
     }
 
     public void Dispose() => Loop.Reset();

@@ -87,6 +87,7 @@ namespace UnityEngine
             Time.now = Time.unscaledNow = Time.fixedNow = Time.scaledDelta = Time.unscaledDelta = 0f;
             Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0; Time.inFixed = false;
             Physics.ResetState();
+            Random.InitState(0);
             SceneManager.ResetState();
             Resources.Clear();
             InputSystem.InputSystem.RemoveAllDevices(); PlayerPrefs.DeleteAll(); Application.quitRequested = false; LayerMask.ResetLayers();

@@ -34,7 +34,6 @@ public class JumpsLeafCubitoNivel1 : BaseBehaviour
         }
 
 
-        StartBehaviour();
     }
 
     private void Update()

@@ -91,7 +91,7 @@ public class TotemStack : MonoBehaviour
     {
         if (startDislodge)
         {
-            foreach (Transform child in transform)
+            foreach (Transform child in transform.GetAllChildren())
             {
                 if (child.childCount > 0)
                 {
