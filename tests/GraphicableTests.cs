@@ -1,4 +1,5 @@
 // World job 20 (graphicable cubes placed and moved by their numbers, linked lists) and the reset button of job 16.
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -22,7 +23,7 @@ public class GraphicableTests : GameTest
     {
         var manager = Host.Root("Graphic", typeof(GraphicableManager)).GetComponent<GraphicableManager>();
         Cube<Graphicable>(manager.graphicableCube = Loop.MarkAsset(new GameObject("GraphicableCube")), "GraphicableCube");
-        manager.graphicableElements = new System.Collections.Generic.List<GraphicableElement>
+        manager.graphicableElements = new List<GraphicableElement>
         {
             new GraphicableElement { healthPosition = new Vector4(2, 3, 4, 0) },
             new GraphicableElement { healthPosition = new Vector4(-1, 0, 5, 0) },

@@ -70,9 +70,7 @@ public class TotemTests : GameTest
         var totem = Totem(false, Movable, (1, 2), (2, 2), (3, 1));
         totem.transform.parent.transform.position = new Vector3(4, 0, 0);
         totem.transform.parent.gameObject.SetActive(true);
-        var prefab = Host.PlayerPrefab();
-        prefab.GetComponent<Dodge>().maxDodgeSlow = 2; // as Dodge.Start sets it: a plain dodge, not the slow one
-        var player = WorldTests.PlayerAt(new Vector3(1, 0, 0), 1, prefab);
+        var player = WorldTests.PlayerAt(new Vector3(1, 0, 0));
         Loop.Run(0.5f);
         var bottom = totem.transform.GetChild(0);
         var top = totem.transform.GetChild(2);

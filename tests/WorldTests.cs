@@ -1,6 +1,7 @@
 // World jobs 16–18 and 21 (floor buttons, number-driven shapes, doors, fusion barriers), and issue 3's
 // "Cube"/"Door" faces and the resizing through TransformExtensions.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -9,14 +10,14 @@ using Xunit;
 public class WorldTests : GameTest
 {
     /// <summary>Managers, a floor and player 1 joined at the given point.</summary>
-    internal static GameObject PlayerAt(Vector3 position, int number = 1, GameObject prefab = null)
+    internal static GameObject PlayerAt(Vector3 position, int number = 1)
     {
         if (GameObject.Find("Managers") == null)
         {
             Host.Managers();
             Host.Floor(new Vector3(0, -0.5f, 0), new Vector3(80, 1, 80));
         }
-        return Host.Join(prefab ?? Host.PlayerPrefab(), number, position + Vector3.up * 0.5f);
+        return Host.Join(Host.PlayerPrefab(), number, position + Vector3.up * 0.5f);
     }
 
     /// <summary>A floor button (inactive): root with its IButton → cap → trigger with PressButton; children 1/2 the players' signs.</summary>
@@ -117,12 +118,11 @@ public class WorldTests : GameTest
     [Fact]
     public void PlayerJumpsFromAWalkableButton()
     {
-        Host.Managers();
-        Host.Floor(new Vector3(0, -0.5f, 0), new Vector3(10, 1, 10), typeof(WalkableButton));
-        var player = Host.Join(Host.PlayerPrefab(), 1, new Vector3(0, 0.5f, 0));
+        var player = PlayerAt(new Vector3(0, 1, 0));
+        Host.Floor(new Vector3(0, 0.5f, 0), new Vector3(2, 1, 2), typeof(WalkableButton));
         Loop.Run(0.3f);
         player.GetComponent<Jump>().OnJump(Host.Press());
-        Assert.True(Loop.RunUntil(() => player.transform.position.y > 2.4f, 1f));
+        Assert.True(Loop.RunUntil(() => player.transform.position.y > 3.4f, 1f));
     }
 
     [Fact]
@@ -158,8 +158,7 @@ public class WorldTests : GameTest
         Host.Validate(expand);
         hp.ApplyDamage(Host.Function("multiplication", "c1x", "", 1000));
         Loop.Run(0.1f);
-        var size = walkable.GetComponent<BoxCollider>().size;
-        Assert.InRange(size.x, 1.5f, 7f);
+        Assert.InRange(walkable.GetComponent<BoxCollider>().size.x, 1.5f, 7f);
         Loop.Run(3f);
         Assert.Equal(8f, walkable.GetComponent<BoxCollider>().size.x, 2);
         Assert.Equal(2f, walkable.GetComponent<BoxCollider>().size.y, 2);
@@ -269,7 +268,7 @@ public class WorldTests : GameTest
     public void TwoCubesTouchingAFusionBarrierMergeAddingTheirNumbers()
     {
         var controller = Host.Root("Fusion", typeof(FusionController));
-        controller.GetComponent<FusionController>().lo = new System.Collections.Generic.List<GameObject>();
+        controller.GetComponent<FusionController>().lo = new List<GameObject>();
         controller.SetActive(true);
         var barrier = Host.Floor(new Vector3(0, 0.5f, 0), new Vector3(1, 1, 6));
         barrier.GetComponent<BoxCollider>().isTrigger = true;
