@@ -12,7 +12,7 @@ public static class Host
     public static InputAction.CallbackContext Press(object value = null) => new InputAction.CallbackContext(InputActionPhase.Performed, value);
     public static InputAction.CallbackContext Release(object value = null) => new InputAction.CallbackContext(InputActionPhase.Canceled, value);
 
-    /// <summary>A GameObject under parent with the given components (inactive roots wait for SetActive(true), as a loading scene does).</summary>
+    /// <summary>A GameObject under parent with the given components.</summary>
     public static GameObject Make(string name, Transform parent = null, params Type[] components)
     {
         var go = new GameObject(name);
@@ -21,6 +21,7 @@ public static class Host
         return go;
     }
 
+    /// <summary>An inactive root: its scripts wake when the host calls SetActive(true), after their fields are set, as a loading scene does.</summary>
     public static GameObject Root(string name, params Type[] components)
     {
         var go = new GameObject(name);
@@ -29,25 +30,21 @@ public static class Host
         return go;
     }
 
-    public static T Set<T>(this T target, string field, object value)
-    {
-        var type = target.GetType();
-        for (; type != null; type = type.BaseType)
-        {
-            var f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return target; }
-        }
-        throw new ArgumentException(field);
-    }
-
-    public static T Get<T>(this object target, string field)
+    /// <summary>A serialized field by name, private ones too (what the editor's inspector sets).</summary>
+    public static System.Reflection.FieldInfo Field(object target, string field)
     {
         for (var type = target.GetType(); type != null; type = type.BaseType)
         {
             var f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) return (T)f.GetValue(target);
+            if (f != null) return f;
         }
         throw new ArgumentException(field);
+    }
+
+    public static T Set<T>(this T target, string field, object value)
+    {
+        Field(target, field).SetValue(target, value);
+        return target;
     }
 
     /// <summary>GameManager, PlayerManager with its PlayerInputManager, FunctionManager with two HUD panels, EnergyManager1/2, Respawner.</summary>

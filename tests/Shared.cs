@@ -17,3 +17,9 @@ public abstract class GameTest : IDisposable
 
     public void Dispose() => Loop.Reset();
 }
+
+public static class Peek
+{
+    /// <summary>Reads back a field the game keeps private.</summary>
+    public static T Get<T>(this object target, string field) => (T)Host.Field(target, field).GetValue(target);
+}
