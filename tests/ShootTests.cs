@@ -6,7 +6,7 @@ using Xunit;
 
 public class ShootTests : GameTest
 {
-    static GameObject floatingText, leafExplosion;
+    static GameObject leafExplosion;
 
     static void Scene()
     {
@@ -14,35 +14,20 @@ public class ShootTests : GameTest
         var bullet = Loop.MarkAsset(new GameObject("Bullet", typeof(BoxCollider), typeof(MeshRenderer), typeof(Rigidbody), typeof(BulletCollider)));
         bullet.GetComponent<BoxCollider>().isTrigger = true;
         Resources.Register("Bullets/Data/Bullet", bullet);
-        floatingText = Loop.MarkAsset(new GameObject("FloatingText", typeof(FloatingText)));
-        Host.Make("Text", floatingText.transform, typeof(TextMeshProUGUI));
+        EnemyScene.RegisterPrefabs();
         leafExplosion = Loop.MarkAsset(new GameObject("LeafExplosion", typeof(ParticleSystem), typeof(ParticleSystemRenderer)));
         Host.Floor(new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
     }
 
-    /// <summary>An enemy-style cube: root (GeneralColor) → 0 CubeRotation → 0/0 cube (HPManager "Cube", SizeNumberXYZ,
-    /// FloatingTextManager, LeafDead) → faces → six faces → centre → text; 1 CopyCubeFromAttack; 2 CopyCubeFromRadius.</summary>
+    /// <summary>The shared enemy cube, with GeneralColor at its root (the flash) and LeafDead on the cube (the death effect).</summary>
     static HPManager EnemyCube(float number, Vector3 position)
     {
-        var root = Host.Root("EnemyCube", typeof(GeneralColor));
-        root.transform.position = position;
-        var rotation = Host.Make("Rotation", root.transform, typeof(CubeRotation), typeof(MantainPosition), typeof(MantainRotation));
-        var cube = Host.Make("Cube", rotation.transform, typeof(BoxCollider), typeof(MeshRenderer), typeof(HPManager),
-            typeof(SizeNumberXYZ), typeof(FloatingTextManager), typeof(LeafDead));
-        var faces = Host.Make("Faces", cube.transform);
-        for (int i = 0; i < 6; i++)
-            Host.Make("Text", Host.Make("Centre", Host.Make("Face" + i, faces.transform, typeof(MeshRenderer)).transform).transform, typeof(TextMeshProUGUI));
-        Host.Make("Attack", root.transform, typeof(CopyCubeFromAttack));
-        Host.Make("Radius", root.transform, typeof(CopyCubeFromRadius));
-        var colors = root.GetComponent<GeneralColor>();
+        var root = EnemyScene.Cube(null, number, position);
+        var colors = root.AddComponent<GeneralColor>();
         colors.materialToAssignFaces = new Material("Faces"); colors.materialToAssignCube = new Material("Cube");
-        cube.GetComponent<FloatingTextManager>().Set("text", floatingText);
-        cube.GetComponent<LeafDead>().Set("deadEffectPrefab", leafExplosion);
-        var hp = cube.GetComponent<HPManager>();
-        hp.Set("figure", new FigureData { figureType = "Cube" }).Set("_health", number);
-        Host.Validate(hp);
+        EnemyScene.Body(root).gameObject.AddComponent<LeafDead>().Set("deadEffectPrefab", leafExplosion);
         root.SetActive(true);
-        return hp;
+        return EnemyScene.Hp(root);
     }
 
     /// <summary>Gives the player a function the way PickableBullet.EatBullet does, through Info.</summary>

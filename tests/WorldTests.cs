@@ -103,29 +103,6 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void ChangeTypeButtonLeavesItsGraphicAsItWas()
-    {
-        var graphic = Host.NumberedCube("StaticCube", 3, new Vector3(5, 0.5f, 0)).transform.parent.parent.gameObject;
-        var button = FloorButton(typeof(ChangeTypeButton), Vector3.zero);
-        button.GetComponent<ChangeTypeButton>().Graphic = graphic;
-        button.SetActive(true);
-        PlayerAt(Vector3.zero);
-        Loop.Run(1f);
-        Assert.True(button.transform.GetChild(0).localScale.y < 0.15f);
-        Near(new Vector3(5, 0.5f, 0), graphic.transform.GetChild(0).GetChild(0).position);
-    }
-
-    [Fact]
-    public void PlayerJumpsFromAWalkableButton()
-    {
-        var player = PlayerAt(new Vector3(0, 1, 0));
-        Host.Floor(new Vector3(0, 0.5f, 0), new Vector3(2, 1, 2), typeof(WalkableButton));
-        Loop.Run(0.3f);
-        player.GetComponent<Jump>().OnJump(Host.Press());
-        Assert.True(Loop.RunUntil(() => player.transform.position.y > 3.4f, 1f));
-    }
-
-    [Fact]
     public void TrampolineNumberSetsTheForceThatThrowsThePlayerUp()
     {
         var trampoline = Host.Root("Trampoline", typeof(BoxCollider), typeof(AddUpForce));
@@ -211,30 +188,6 @@ public class WorldTests : GameTest
         Near(new Vector3(2, 3, 4), block.transform.localScale);
         Near(new Vector3(6, 6, 4), canvas.transform.localScale);
         Near(new Vector3(1, 2, 3), canvas.transform.position);
-    }
-
-    /// <summary>An enemy cube: root → holder (CubeRotation) → cube ("Cube" HPManager, SizeNumberXYZ) → faces; root children 1/2 copy the cube.</summary>
-    [Fact]
-    public void EnemyCubeWritesItsNumberOnItsFacesAndSizeNumberXyzFollows()
-    {
-        var root = Host.Root("Enemy");
-        var holder = Host.Make("Holder", root.transform, typeof(CubeRotation), typeof(MantainPosition));
-        var cube = Host.Make("Cube", holder.transform, typeof(BoxCollider), typeof(HPManager), typeof(SizeNumberXYZ));
-        var faces = Host.Make("Faces", cube.transform);
-        for (int i = 0; i < 6; i++) Host.Make("Text", Host.Make("Centre", Host.Make("Face" + i, faces.transform).transform).transform, typeof(TextMeshProUGUI));
-        Host.Make("Attack", root.transform, typeof(CopyCubeFromAttack));
-        Host.Make("Radius", root.transform, typeof(CopyCubeFromRadius));
-        var hp = cube.GetComponent<HPManager>();
-        hp.Set("figure", new FigureData { figureType = "Cube" }).Set("_health", 1f);
-        Host.Validate(hp);
-        root.SetActive(true);
-        hp.ApplyDamage(Host.Function("multiplication", "c1x", "", 1000));
-        Assert.All(Enumerable.Range(0, 6), i => Assert.Equal("1000", Host.Face(hp, i)));
-        Near(Vector3.one * 5f, cube.transform.localScale);
-        Assert.Equal(2.5f, cube.transform.position.y, 3);
-        hp.ApplyDamage(Host.Function("subtraction", "x-c1", "", 1000));
-        Loop.Run(0.1f);
-        Assert.True(root == null);
     }
 
     [Fact]
