@@ -8,7 +8,6 @@ namespace UnityEngine.Audio
     {
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 
-        public AudioMixer() { }
         public AudioMixer(string name) { this.name = name; }
 
         public bool SetFloat(string name, float value) { parameters[name] = value; return true; }

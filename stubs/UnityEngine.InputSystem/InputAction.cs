@@ -5,7 +5,7 @@ using System;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
+    public enum InputActionPhase { Disabled, Started, Performed, Canceled }
 
     public class InputAction
     {
@@ -26,7 +26,7 @@ namespace UnityEngine.InputSystem
         public struct CallbackContext
         {
             readonly object value;
-            public InputActionPhase phase { get; }
+            readonly InputActionPhase phase;
 
             // Stand-in only: the host builds the context an input event would carry.
             public CallbackContext(InputActionPhase phase, object value = null) { this.phase = phase; this.value = value; }

@@ -24,26 +24,24 @@ namespace UnityEngine.InputSystem
     public class Keyboard : InputDevice
     {
         public static Keyboard current { get; internal set; }
-        public AnyKeyControl anyKey { get; protected set; } = new AnyKeyControl { displayName = "Any Key" };
+        public AnyKeyControl anyKey { get; } = new AnyKeyControl { displayName = "Any Key" };
         internal override void MakeCurrent() => current = this;
     }
 
     public class Mouse : InputDevice
     {
         public static Mouse current { get; internal set; }
-        public ButtonControl leftButton { get; protected set; } = new ButtonControl { displayName = "Left Button" };
-        public ButtonControl rightButton { get; protected set; } = new ButtonControl { displayName = "Right Button" };
+        public ButtonControl leftButton { get; } = new ButtonControl { displayName = "Left Button" };
+        public ButtonControl rightButton { get; } = new ButtonControl { displayName = "Right Button" };
         internal override void MakeCurrent() => current = this;
     }
 
     public class Gamepad : InputDevice
     {
-        public static Gamepad current { get; internal set; }
         public static ReadOnlyArray<Gamepad> all => new ReadOnlyArray<Gamepad>(InputSystem.list.OfType<Gamepad>().ToArray());
-        public ButtonControl buttonNorth { get; protected set; } = new ButtonControl { displayName = "Y" };
-        public ButtonControl buttonSouth { get; protected set; } = new ButtonControl { displayName = "A" };
-        public ButtonControl startButton { get; protected set; } = new ButtonControl { displayName = "Start" };
-        internal override void MakeCurrent() => current = this;
+        public ButtonControl buttonNorth { get; } = new ButtonControl { displayName = "Y" };
+        public ButtonControl buttonSouth { get; } = new ButtonControl { displayName = "A" };
+        public ButtonControl startButton { get; } = new ButtonControl { displayName = "Start" };
     }
 
     public static class InputSystem
@@ -71,7 +69,6 @@ namespace UnityEngine.InputSystem
             nextId = 0;
             Keyboard.current = null;
             Mouse.current = null;
-            Gamepad.current = null;
         }
     }
 }
@@ -91,12 +88,10 @@ namespace UnityEngine.InputSystem.Controls
 
 namespace UnityEngine.InputSystem.Utilities
 {
-    public struct ReadOnlyArray<TValue> : IReadOnlyList<TValue>
+    public struct ReadOnlyArray<TValue> : IEnumerable<TValue>
     {
         readonly TValue[] array;
         public ReadOnlyArray(TValue[] array) { this.array = array; }
-        public int Count => array?.Length ?? 0;
-        public TValue this[int index] => array[index];
         public IEnumerator<TValue> GetEnumerator() => ((IEnumerable<TValue>)(array ?? new TValue[0])).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

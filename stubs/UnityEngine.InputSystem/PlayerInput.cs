@@ -3,7 +3,6 @@
 // Actions are not routed here: the host calls the scripts' handlers with CallbackContext values.
 using System;
 using System.Linq;
-using UnityEngine.InputSystem.Utilities;
 
 namespace UnityEngine.InputSystem
 {
@@ -11,18 +10,16 @@ namespace UnityEngine.InputSystem
     {
         public string defaultControlScheme { get; set; }
         public string currentControlScheme { get; private set; }
-        public int playerIndex { get; private set; } = -1;
-        public ReadOnlyArray<InputDevice> devices { get; private set; }
 
         [NonSerialized] bool configured, joined;
         static Pending pending;
-        class Pending { public string scheme; public int index; public InputDevice device; }
+        class Pending { public string scheme; }
 
         public static PlayerInput Instantiate(GameObject prefab, int playerIndex = -1, string controlScheme = null,
             int splitScreenIndex = -1, InputDevice pairWithDevice = null)
         {
             // The clone's PlayerInput takes these in its Awake, before it joins in OnEnable.
-            pending = new Pending { scheme = controlScheme, index = playerIndex, device = pairWithDevice };
+            pending = new Pending { scheme = controlScheme };
             try
             {
                 var clone = Object.Instantiate(prefab);
@@ -36,7 +33,6 @@ namespace UnityEngine.InputSystem
         public void SwitchCurrentControlScheme(string controlScheme, params InputDevice[] devices)
         {
             currentControlScheme = controlScheme;
-            this.devices = new ReadOnlyArray<InputDevice>((devices ?? new InputDevice[0]).Where(d => d != null).ToArray());
         }
 
         void Configure()
@@ -46,9 +42,6 @@ namespace UnityEngine.InputSystem
             var p = pending;
             pending = null;
             currentControlScheme = p?.scheme ?? defaultControlScheme;
-            devices = new ReadOnlyArray<InputDevice>(p?.device != null ? new[] { p.device } : new InputDevice[0]);
-            playerIndex = p != null && p.index >= 0 ? p.index
-                : Object.FindObjectsOfType<PlayerInput>().Count(other => other != this && other.joined);
         }
 
         void Awake() => Configure();

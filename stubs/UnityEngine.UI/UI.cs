@@ -14,8 +14,6 @@ namespace UnityEngine.UI
     public class Slider : MonoBehaviour
     {
         float current;
-        public float minValue { get; set; } = 0f;
-        public float maxValue { get; set; } = 1f;
-        public virtual float value { get => current; set => current = Math.Clamp(value, minValue, maxValue); }
+        public virtual float value { get => current; set => current = Math.Clamp(value, 0f, 1f); }
     }
 }

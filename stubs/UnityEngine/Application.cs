@@ -8,9 +8,7 @@ namespace UnityEngine
     {
         public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = -1;
-        // Stand-in only: set when the game asked to quit.
-        public static bool quitRequested { get; set; }
-        public static void Quit() => quitRequested = true;
+        public static void Quit() { }
     }
 
     public static class QualitySettings
@@ -22,7 +20,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static void SetInt(string key, int value) => values[key] = value;
-        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();

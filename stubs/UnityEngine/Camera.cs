@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
+        const float fieldOfView = 60f;
 
         // The first enabled camera whose object is tagged "MainCamera".
         public static Camera main =>
@@ -26,8 +26,7 @@ namespace UnityEngine
 
     public static class Screen
     {
-        // Settable in the stand-in so the host can choose a resolution.
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 }

@@ -17,18 +17,14 @@ namespace UnityEngine
         public static float time => inFixed ? fixedNow : now;
         public static float deltaTime => inFixed ? fixedDeltaTime : scaledDelta;
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float unscaledTime => unscaledNow;
-        public static float realtimeSinceStartup => unscaledNow;
-        public static float fixedTime => fixedNow;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount { get; set; }
     }
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -39,8 +35,8 @@ namespace UnityEngine
     public sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
         readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
-        public override bool keepWaiting => Time.unscaledTime < until;
+        public WaitForSecondsRealtime(float time) { until = Time.unscaledNow + time; }
+        public override bool keepWaiting => Time.unscaledNow < until;
     }
     public sealed class WaitUntil : CustomYieldInstruction
     {
@@ -59,8 +55,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator Root;
-        internal string MethodName;
         internal object wait;
         internal float resumeAt;
         internal int yieldFrame;
@@ -90,7 +84,7 @@ namespace UnityEngine
             Random.InitState(0);
             SceneManager.ResetState();
             Resources.Clear();
-            InputSystem.InputSystem.RemoveAllDevices(); PlayerPrefs.DeleteAll(); Application.quitRequested = false; LayerMask.ResetLayers();
+            InputSystem.InputSystem.RemoveAllDevices(); PlayerPrefs.DeleteAll(); LayerMask.ResetLayers();
         }
 
         /// <summary>Marks a GameObject as an asset (a prefab): its scripts never run and scene queries don't see it.</summary>
@@ -134,9 +128,8 @@ namespace UnityEngine
             RunStarts();
             Broadcast("Update");
             RunInvokes();
-            ResumeCoroutines(c => !(c.wait is WaitForFixedUpdate) && !(c.wait is WaitForEndOfFrame) && Ready(c));
+            ResumeCoroutines(c => !(c.wait is WaitForFixedUpdate) && Ready(c));
             Broadcast("LateUpdate");
-            ResumeCoroutines(c => c.wait is WaitForEndOfFrame);
             RunDestroys();
             SceneManager.RunPendingLoad();
             Time.frameCount++;
@@ -283,8 +276,7 @@ namespace UnityEngine
 
         // ---- Invoke ----
         internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat) => invokes.Add((owner, method, Time.time + time, repeat));
-        internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == owner && i.method == method);
+        internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && i.method == method);
 
         static void RunInvokes()
         {
@@ -299,7 +291,7 @@ namespace UnityEngine
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, Root = routine, MethodName = MethodNameOf(routine) };
+            var co = new Coroutine { owner = owner };
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
@@ -310,12 +302,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Step(co);
             return co;
-        }
-
-        static string MethodNameOf(IEnumerator routine)
-        {
-            var n = routine.GetType().Name;
-            return n.StartsWith("<") && n.IndexOf('>') > 1 ? n.Substring(1, n.IndexOf('>') - 1) : n;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which) =>

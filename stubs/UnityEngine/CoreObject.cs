@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (obj) Loop.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (obj) Loop.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -48,13 +47,12 @@ namespace UnityEngine
                 .SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, null, null, false);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => Clone(original, parent, null, null, instantiateInWorldSpace);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, position, rotation, false);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Clone(original, parent, position, rotation, false);
+        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Clone(original, parent, position, rotation);
 
-        static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion? rotation, bool worldSpace) where T : Object
+        static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
         {
             if (original is GameObject || original is Component)
             {
@@ -67,7 +65,7 @@ namespace UnityEngine
                     foreach (var pair in map.ToList())
                         if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
                     copy.name = source.name + "(Clone)";
-                    if (parent != null) copy.transform.SetParent(parent, worldSpace);
+                    if (parent != null) copy.transform.SetParent(parent, false);
                     if (position.HasValue) copy.transform.position = position.Value;
                     if (rotation.HasValue) copy.transform.rotation = rotation.Value;
                 }
@@ -156,7 +154,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -198,15 +195,13 @@ namespace UnityEngine
             c.gameObject = this;
             components.Add(c);
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             Loop.Added(c);
             return c;
         }
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
@@ -232,8 +227,6 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) =>
             Loop.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Loop.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -245,14 +238,10 @@ namespace UnityEngine
         public override string name { get => owner?.name; set { if (owner != null) owner.name = value; } }
         public string tag { get => owner.tag; set => owner.tag = value; }
         public bool CompareTag(string tag) => owner.CompareTag(tag);
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -280,22 +269,16 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Loop.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Loop.Method(GetType(), methodName).Invoke(this, null));
         public void StopCoroutine(Coroutine routine) => Loop.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Loop.StopCoroutines(this, c => c.Root == routine);
-        public void StopCoroutine(string methodName) => Loop.StopCoroutines(this, c => c.MethodName == methodName);
         public void StopAllCoroutines() => Loop.StopCoroutines(this, c => true);
         public void Invoke(string methodName, float time) => Loop.Invoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Loop.Invoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Loop.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Loop.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Loop.IsInvoking(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 }

@@ -7,12 +7,11 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() => name != null;
     }
 
     public static class SceneManager
@@ -27,7 +26,6 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>Loads at the end of the current frame, as Unity does.</summary>
         public static void LoadScene(string sceneName) => pending = sceneName;
-        public static void LoadScene(int sceneBuildIndex) => pending = "Scene " + sceneBuildIndex;
 
         internal static void RunPendingLoad()
         {

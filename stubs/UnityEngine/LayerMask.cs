@@ -13,13 +13,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
 
         public static int NameToLayer(string layerName) => System.Array.IndexOf(layers, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? layers[layer] ?? "" : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
-        }
 
         // Stand-in only: name a layer (as the project's Tags and Layers settings do), and restore Unity's built-in table.
         public static void SetLayer(int layer, string name) => layers[layer] = name;

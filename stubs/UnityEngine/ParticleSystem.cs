@@ -28,11 +28,7 @@ namespace UnityEngine
         {
             readonly ParticleSystem system;
             internal EmissionModule(ParticleSystem system) { this.system = system; }
-            public int burstCount
-            {
-                get => system.bursts.Length;
-                set { var b = system.bursts; Array.Resize(ref b, value); system.bursts = b; }
-            }
+            public int burstCount => system.bursts.Length;
             public int GetBursts(Burst[] bursts)
             {
                 int n = Math.Min(bursts.Length, system.bursts.Length);

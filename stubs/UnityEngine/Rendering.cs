@@ -13,14 +13,11 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
 
-        internal Material() { }
-        public Material(Shader shader) { this.shader = shader; name = shader?.name; }
+        public Material(Shader shader) { name = shader?.name; }
         public Material(Material source)
         {
-            shader = source.shader;
             color = source.color;
             name = source.name;
             floats = new Dictionary<string, float>(source.floats);
@@ -63,20 +60,12 @@ namespace UnityEngine
         public float maxParticleSize { get; set; } = 0.5f;
     }
 
-    public class Mesh : Object
-    {
-        public Mesh() { }
-    }
+    public class Mesh : Object { }
 
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
     }
 
-    public class Sprite : Object
-    {
-        public Sprite() { }
-        // Stand-in only: a blank sprite with a name.
-        public Sprite(string name) { this.name = name; }
-    }
+    public class Sprite : Object { }
 }

@@ -13,9 +13,6 @@ namespace UnityEngine
             d = -Vector3.Dot(n, inPoint);
         }
 
-        public Vector3 normal { get => n; set => n = value; }
-        public float distance { get => d; set => d = value; }
-
         public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(n, point) + d;
 
         // enter: distance along the ray to the plane. False when the ray is parallel to the plane

@@ -34,10 +34,6 @@ namespace UnityEngine
             return v + t * q.w + Vector3.Cross(u, t);
         }
 
-        // Same rotation when |dot| is within 1e-6 of 1 (q and -q are the same rotation).
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;
@@ -82,7 +78,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap360(ax), Wrap360(ay), Wrap360(az));
             }
-            set { this = Euler(value); }
         }
 
         static float Wrap360(double radians)
@@ -102,8 +97,6 @@ namespace UnityEngine
                 return m < Mathf.Epsilon ? identity : new Quaternion(x / m, y / m, z / m, w / m);
             }
         }
-
-        public void Normalize() { this = normalized; }
 
         public static Quaternion Inverse(Quaternion q)
         {
@@ -130,8 +123,6 @@ namespace UnityEngine
             Vector3 u = Vector3.Cross(f, r);
             return FromBasis(r, u, f);
         }
-
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
         // Quaternion of the rotation matrix whose columns are r, u, f.
         static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
@@ -182,7 +173,7 @@ namespace UnityEngine
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
-        public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
+        static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
             return new Quaternion(
@@ -192,7 +183,7 @@ namespace UnityEngine
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
 
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+        static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             a = a.normalized; b = b.normalized;
             double d = Dot(a, b);

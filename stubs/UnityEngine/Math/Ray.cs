@@ -9,8 +9,8 @@ namespace UnityEngine
 
         public Ray(Vector3 origin, Vector3 direction) { start = origin; dir = direction.normalized; }
 
-        public Vector3 origin { get => start; set => start = value; }
-        public Vector3 direction { get => dir; set => dir = value.normalized; }
+        public Vector3 origin => start;
+        public Vector3 direction => dir;
 
         public Vector3 GetPoint(float distance) => start + dir * distance;
 
