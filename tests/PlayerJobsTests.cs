@@ -79,6 +79,25 @@ public class PlayerJobsTests : GameTest
         }
     }
 
+    [Fact] // job 1: CreatePlayersTest, the test scenes' spawner: both on the first device, 2 units apart, respawning at (0, 0.75, 0)
+    public void CreatePlayersTestSpawnsTwoKeyboardPlayersAtItsStart()
+    {
+        Host.Managers();
+        Ground();
+        var spawner = Host.Root("CreatePlayers", typeof(CreatePlayersTest)).GetComponent<CreatePlayersTest>();
+        spawner.playerPrefab = Host.PlayerPrefab();
+        spawner.posInicio = new Vector3(1, 0.5f, 0);
+        spawner.gameObject.SetActive(true);
+        Loop.Run(0.1f);
+
+        var players = new[] { GameObject.Find("Player1"), GameObject.Find("Player2") };
+        Assert.Equal(new Vector3(1, 0.5f, 0), players[0].transform.position);
+        Assert.Equal(new Vector3(1, 0.5f, 2), players[1].transform.position);
+        Assert.All(players, p => Assert.Equal("Keyboard", Scheme(p)));
+        Assert.All(players, p => Assert.Equal(new Vector3(0, 0.75f, 0), p.GetComponentInChildren<Dead>().respawnPosition));
+        Assert.Equal(2, GameObject.Find("PlayerManager").GetComponent<PlayerManager>().GetActivePlayersCount());
+    }
+
     [Fact] // job 2
     public void TheLastDeviceUsedSwitchesEveryPlayersControlScheme()
     {
@@ -186,7 +205,15 @@ public class PlayerJobsTests : GameTest
     public void AbsorbingAFunctionFillsTheHudAndThrowingItClearsIt()
     {
         var pick = Host.Pedestal(new Vector3(0, 0, 1.5f), Host.Function("addition", "x+c1", "0, 10", 2), BulletColor.AZUL);
+        var hologram = Host.Make("Hologram", Host.Make("Canvas", pick.transform).transform, typeof(Image), typeof(TMPro.TextMeshProUGUI), typeof(Hologram));
+        var cam = Host.Make("Main Camera", null, typeof(Camera));
+        cam.tag = "MainCamera";
+        cam.transform.rotation = Quaternion.Euler(60, 0, 0);
         var p = OnePlayer();
+        Assert.Equal("x+2", hologram.GetComponent<TMPro.TMP_Text>().text);
+        Assert.Equal(new Color(0, 0, 1, 0.75f), hologram.GetComponent<Image>().color);
+        Assert.Equal(pick.transform.position + Vector3.up * 2, hologram.transform.position); // floats 2 above, facing the camera
+        Assert.Equal(cam.transform.forward, hologram.transform.forward);
         var eat = p.GetComponentInChildren<BulletEat>();
         var panel = GameObject.Find("FunctionManager").transform.GetChild(0);
 
