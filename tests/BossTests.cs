@@ -122,7 +122,7 @@ public class BossTests : GameTest
         Resources.Register("Colors/BossGreenBlink", new Material("Green"));
         Resources.Register("Colors/CuboBaseColor", new Material("Grey"));
         new GameObject("TimeManager", typeof(TimeManager));                    // the level's, which the dodge slows time with
-        var player = EnemyScene.Players(new Vector3(0, 0.5f, -12.5f))[0];
+        var player = EnemyScene.Players(new Vector3(0, 0.5f, -12.5f), new Vector3(60, 0.5f, 60))[0];
         var layout = Enumerable.Range(0, 9).Select(i => (DisassembleType.NormalCube, 1f, new Vector3(i * 1.5f - 6, 2.5f, 0)))
             .Append((DisassembleType.MovableCube, 3f, new Vector3(0, 0.5f, -10))).Append((DisassembleType.MainCube, 2f, new Vector3(0, 4.5f, 0))).ToArray();
         var boss = EarthBoss(Vector3.zero, layout);
