@@ -4,6 +4,7 @@ using UnityEngine;
 using VolumetricLines;
 using Random = UnityEngine.Random;
 using Xunit;
+using static Steps;
 
 public class EnemyTests : GameTest
 {
@@ -65,7 +66,7 @@ public class EnemyTests : GameTest
     {
         var player = EnemyScene.Players(new Vector3(53, 0.5f, 2), new Vector3(20, 0.5f, -20))[0];
         var enemy = EnemyScene.Cube(typeof(TreeCube), 4, new Vector3(44, 0, 0));
-        enemy.GetComponent<TreeCube>().condition = Zone(player.transform.position);
+        enemy.GetComponent<TreeCube>().condition = Zone(player.transform.position, Vector3.one);
         enemy.SetActive(true);
         var body = EnemyScene.Body(enemy);
 
@@ -129,9 +130,7 @@ public class EnemyTests : GameTest
         var enemy = EnemyScene.Cube(typeof(LaserCube), 4, Vector3.zero);
         enemy.SetActive(true);
         Loop.Run(1.5f);
-        player.GetComponent<Movimiento>().OnMove(Host.Press(new Vector2(0, -1)));
-        Loop.Run(0.5f);
-        player.GetComponent<Movimiento>().OnMove(Host.Press(Vector2.zero));
+        Walk(player, new Vector2(0, -1), 0.5f);
         Loop.Run(0.5f);
 
         var beams = Enumerable.Range(0, 4).Select(i => EnemyScene.Beam(enemy, i).GetComponent<CapsuleCollider>()).ToArray();
@@ -141,21 +140,12 @@ public class EnemyTests : GameTest
         Assert.Equal(EstadoJugador.Muerto, player.GetComponent<Info>().estado);
     }
 
-    static ConditionZone Zone(Vector3 at)
-    {
-        var zone = Host.Root("Zone", typeof(BoxCollider), typeof(ConditionZone));
-        zone.transform.position = at;
-        zone.GetComponent<BoxCollider>().isTrigger = true;
-        zone.SetActive(true);
-        return zone.GetComponent<ConditionZone>();
-    }
-
     [Fact]
     public void ChaseCubeJumpsToItsRouteOnceItsZoneIsReachedRollsOnAndWaitsForTheNext()
     {
         var player = EnemyScene.Players(new Vector3(0, 0.5f, -20), new Vector3(3, 0.5f, -20))[0];
         var enemy = EnemyScene.Cube(typeof(ChaseCube), 4, Vector3.zero);
-        enemy.GetComponent<ChaseCube>().condition = new BaseConditions[] { Zone(player.transform.position), Zone(new Vector3(-40, 0, -40)) };
+        enemy.GetComponent<ChaseCube>().condition = new BaseConditions[] { Zone(player.transform.position, Vector3.one), Zone(new Vector3(-40, 0, -40), Vector3.one) };
         enemy.SetActive(true);
         var body = EnemyScene.Body(enemy);
         float side = body.localScale.x;

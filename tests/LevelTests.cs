@@ -4,6 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 using Object = UnityEngine.Object;
 
 public class LevelTests : GameTest
@@ -312,23 +313,5 @@ public class LevelTests : GameTest
         var go = Host.Make(name, null);
         go.SetActive(false);
         return go;
-    }
-
-    static ConditionZone Zone(Vector3 center, Vector3 size)
-    {
-        var zone = Host.Root("Zone", typeof(BoxCollider), typeof(ConditionZone));
-        zone.transform.position = center;
-        zone.GetComponent<BoxCollider>().isTrigger = true;
-        zone.GetComponent<BoxCollider>().size = size;
-        zone.SetActive(true);
-        return zone.GetComponent<ConditionZone>();
-    }
-
-    static void Walk(GameObject player, Vector2 direction, float seconds)
-    {
-        var move = player.GetComponent<Movimiento>();
-        move.OnMove(Host.Press(direction));
-        Loop.Run(seconds);
-        move.OnMove(Host.Press(Vector2.zero));
     }
 }

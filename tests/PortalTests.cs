@@ -107,14 +107,11 @@ public class PortalTests : GameTest
         Host.Managers();
         Host.Floor(new Vector3(0, -0.5f, 0), new Vector3(20, 1, 20));
         var p = Host.Join(Host.PlayerPrefab(), 1, new Vector3(0, 0.5f, 0));
-        var zone = Host.Root("ConditionZone", typeof(BoxCollider), typeof(ConditionZone));
-        zone.transform.position = new Vector3(4, 0.5f, 0);
-        zone.GetComponent<BoxCollider>().isTrigger = true;
-        zone.SetActive(true);
+        var zone = Steps.Zone(new Vector3(4, 0.5f, 0), Vector3.one);
         var activate = Host.Root("PortalActivate", typeof(PortalActivate));
         var portal = Host.Make("Portal", activate.transform);
         portal.SetActive(false);
-        activate.GetComponent<PortalActivate>().condition = zone.GetComponent<ConditionZone>();
+        activate.GetComponent<PortalActivate>().condition = zone;
         activate.GetComponent<PortalActivate>().positionIni = new Vector3(6, 0, 3);
         activate.SetActive(true);
 
@@ -122,7 +119,7 @@ public class PortalTests : GameTest
         Assert.False(portal.activeSelf);
         var move = p.GetComponent<Movimiento>();
         move.OnMove(Host.Press(new Vector2(1, 0)));
-        Assert.True(Loop.RunUntil(() => zone.GetComponent<ConditionZone>().GetCondition(), 2f));
+        Assert.True(Loop.RunUntil(() => zone.GetCondition(), 2f));
         move.OnMove(Host.Release(Vector2.zero));
         Loop.Run(1.9f);
         Assert.False(portal.activeSelf);

@@ -23,3 +23,27 @@ public static class Peek
     /// <summary>Reads back a field the game keeps private.</summary>
     public static T Get<T>(this object target, string field) => (T)Host.Field(target, field).GetValue(target);
 }
+
+/// <summary>Scene steps that tests in several files take.</summary>
+public static class Steps
+{
+    /// <summary>Holds a move direction for a while, then lets go, as a player does.</summary>
+    public static void Walk(GameObject player, Vector2 direction, float seconds)
+    {
+        var move = player.GetComponent<Movimiento>();
+        move.OnMove(Host.Press(direction));
+        Loop.Run(seconds);
+        move.OnMove(Host.Press(Vector2.zero));
+    }
+
+    /// <summary>A ConditionZone: a trigger box that holds once a player walks in.</summary>
+    public static ConditionZone Zone(Vector3 center, Vector3 size)
+    {
+        var zone = Host.Root("Zone", typeof(BoxCollider), typeof(ConditionZone));
+        zone.transform.position = center;
+        zone.GetComponent<BoxCollider>().isTrigger = true;
+        zone.GetComponent<BoxCollider>().size = size;
+        zone.SetActive(true);
+        return zone.GetComponent<ConditionZone>();
+    }
+}

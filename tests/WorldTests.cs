@@ -6,6 +6,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Steps;
 
 public class WorldTests : GameTest
 {
@@ -32,13 +33,6 @@ public class WorldTests : GameTest
         trigger.center = new Vector3(0, 0.5f, 0);
         Host.Make("SignPlayer1", root.transform); Host.Make("SignPlayer2", root.transform);
         return root;
-    }
-
-    static void Walk(GameObject player, Vector2 direction, float seconds)
-    {
-        player.GetComponent<Movimiento>().OnMove(Host.Press(direction));
-        Loop.Run(seconds);
-        player.GetComponent<Movimiento>().OnMove(Host.Press(Vector2.zero));
     }
 
     static BulletData Add(int c) => Host.Function("addition", "x+c1", "", c);
