@@ -47,12 +47,15 @@ public static class Host
         return target;
     }
 
-    /// <summary>GameManager, PlayerManager with its PlayerInputManager, FunctionManager with two HUD panels, EnergyManager1/2, Respawner.</summary>
+    /// <summary>
+    /// GameManager (a root object: it keeps itself across scene loads), then the scene's own managers under "Managers":
+    /// PlayerManager with its PlayerInputManager, FunctionManager with two HUD panels, EnergyManager1/2, Respawner.
+    /// </summary>
     public static void Managers()
     {
-        InputSystem.AddDevice<Keyboard>(); InputSystem.AddDevice<Mouse>();
+        if (Keyboard.current == null) { InputSystem.AddDevice<Keyboard>(); InputSystem.AddDevice<Mouse>(); }
+        Make("GameManager", null, typeof(GameManager));
         var all = Root("Managers");
-        Make("GameManager", all.transform, typeof(GameManager));
         Make("PlayerManager", all.transform, typeof(PlayerManager), typeof(PlayerInputManager));
         Make("Respawner", all.transform);
         var hud = Make("FunctionManager", all.transform, typeof(FunctionManager));
@@ -77,21 +80,35 @@ public static class Host
         all.SetActive(true);
     }
 
-    /// <summary>The player prefab (registered as an asset): its children in the order the scripts read them.</summary>
+    /// <summary>The project's Tags and Layers settings: the layers the enemies' casts look past.</summary>
+    public static void Layers()
+    {
+        var names = new[] { "IgnorePlayer", "IgnoreLaser", "IgnoreInteractable", "IgnoreLaserAndRotationCube", "IgnoreObjectInRotationCube" };
+        for (int i = 0; i < names.Length; i++) LayerMask.SetLayer(6 + i, names[i]);
+    }
+
+    /// <summary>The player prefab (registered as an asset): its children in the order the scripts read them, its trigger zones on the layers enemies look past.</summary>
     public static GameObject PlayerPrefab()
     {
+        Layers();
         var p = Loop.MarkAsset(new GameObject("Player"));
         p.tag = "Player";
         p.AddComponent<BoxCollider>(); p.AddComponent<MeshRenderer>(); p.AddComponent<MeshFilter>();
         Make("Aim", p.transform);
-        Make("DodgeZone", p.transform, typeof(BoxCollider), typeof(DodgeZone)).GetComponent<BoxCollider>().isTrigger = true;
+        var dodge = Make("DodgeZone", p.transform, typeof(BoxCollider), typeof(DodgeZone));
+        dodge.GetComponent<BoxCollider>().isTrigger = true;
+        dodge.layer = LayerMask.NameToLayer("IgnoreLaser");
         var dead = Make("Dead", p.transform, typeof(BoxCollider), typeof(Dead));
         dead.GetComponent<BoxCollider>().isTrigger = true;
         dead.GetComponent<BoxCollider>().size = Vector3.one * 1.1f;
-        Make("InteractableZone", p.transform, typeof(BoxCollider), typeof(InteractableZone)).GetComponent<BoxCollider>().isTrigger = true;
+        dead.layer = LayerMask.NameToLayer("IgnorePlayer");   // the casts stop at the body, inside this zone
+        var interact = Make("InteractableZone", p.transform, typeof(BoxCollider), typeof(InteractableZone));
+        interact.GetComponent<BoxCollider>().isTrigger = true;
+        interact.layer = LayerMask.NameToLayer("IgnoreInteractable");
         var eat = Make("BulletEat", p.transform, typeof(BoxCollider), typeof(BulletEat));
         eat.GetComponent<BoxCollider>().isTrigger = true;
         eat.GetComponent<BoxCollider>().size = Vector3.one * 3f;
+        eat.layer = LayerMask.NameToLayer("IgnoreLaserAndRotationCube");
         Make("Sign", Make("TurnOffSign", p.transform).transform).SetActive(false);
         var body = Make("Body", p.transform, typeof(MeshRenderer));
         var eye = Make("Eye", p.transform);

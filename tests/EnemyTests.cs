@@ -123,20 +123,18 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void LaserCubeBeamReachesTheWallAndKillsAPlayerWhoStepsIn()
+    public void LaserCubeBeamReachesTheWallAndKillsAPlayerStandingInItsLine()
     {
-        var player = EnemyScene.Players(new Vector3(3, 0.5f, 3), new Vector3(-20, 0.5f, -20))[0];
+        var player = EnemyScene.Players(new Vector3(-3, 0.5f, 0), new Vector3(-20, 0.5f, -20))[0];
         Host.Floor(new Vector3(6.5f, 0.5f, 0), new Vector3(1, 2, 4));
         var enemy = EnemyScene.Cube(typeof(LaserCube), 4, Vector3.zero);
         enemy.SetActive(true);
-        Loop.Run(1.5f);
-        Walk(player, new Vector2(0, -1), 0.5f);
-        Loop.Run(0.5f);
+        Loop.Run(2.5f);
 
         var beams = Enumerable.Range(0, 4).Select(i => EnemyScene.Beam(enemy, i).GetComponent<CapsuleCollider>()).ToArray();
         Assert.All(beams, b => Assert.True(b.gameObject.activeInHierarchy && b.enabled));
-        var toWall = beams.Single(b => b.bounds.center.x > 1f);
-        Assert.Equal(6f, toWall.bounds.max.x, 2);
+        Assert.Equal(6f, beams.Single(b => b.bounds.center.x > 1f).bounds.max.x, 2);          // the wall stops it
+        Assert.Equal(-2.5f, beams.Single(b => b.bounds.center.x < -1f).bounds.min.x, 2);      // the player's body, past its zones
         Assert.Equal(EstadoJugador.Muerto, player.GetComponent<Info>().estado);
     }
 
@@ -162,16 +160,15 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void ChaseAndAttackRollsTowardANearPlayerThenFiresItsLaser()
+    public void ChaseAndAttackRollsUpToANearPlayerThenFiresItsLaser()
     {
         var player = EnemyScene.Players(new Vector3(0, 0.5f, -4.5f), new Vector3(30, 0.5f, 30))[0];
         var enemy = EnemyScene.Cube(typeof(ChaseAndAttack), 4, Vector3.zero);
         enemy.SetActive(true);
         var body = EnemyScene.Body(enemy);
-        float before = EnemyScene.Flat(body.position, player.transform.position);
         var beam = EnemyScene.Beam(enemy, 0).GetComponent<CapsuleCollider>();
+        Assert.True(Loop.RunUntil(() => EnemyScene.Flat(body.position, player.transform.position) < 1.4f, 2f)); // up to the player, past its zones
         Assert.True(Loop.RunUntil(() => beam.height > 0, 5f));
-        Assert.True(EnemyScene.Flat(body.position, player.transform.position) < before - 1.5f);
     }
 
     [Theory]

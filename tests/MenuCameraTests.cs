@@ -81,6 +81,13 @@ public class MenuCameraTests : GameTest
         Assert.True(menu.activeSelf && !hud.activeSelf);
         var eye = player.GetComponent<EyeMov>();
         Assert.False(eye.Get<bool>("canRotate"));
+        var voices = Host.Make("Voices", null, typeof(AudioSource), typeof(VoiceManager)).GetComponent<VoiceManager>();
+        voices.audioSource = voices.GetComponent<AudioSource>(); voices.dialogos = new[] { new AudioClip("Voz", 0.5f) };
+        voices.PlayNext();
+        Loop.Run(0.4f);
+        Assert.True(voices.DialogueInProgress());
+        Loop.Run(0.2f);
+        Assert.False(voices.DialogueInProgress());   // a clip plays out in real time while the game is paused
         pause.Raise(Host.Press());
         Assert.Equal(1f, Time.timeScale);
         Assert.True(hud.activeSelf && !menu.activeSelf);

@@ -1,5 +1,6 @@
 // Player jobs (JOBS.md 1–7, 10, 12, 13, 15): each run through the game's own scripts in a small scene.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -95,7 +96,12 @@ public class PlayerJobsTests : GameTest
         Assert.Equal(new Vector3(1, 0.5f, 2), players[1].transform.position);
         Assert.All(players, p => Assert.Equal("Keyboard", Scheme(p)));
         Assert.All(players, p => Assert.Equal(new Vector3(0, 0.75f, 0), p.GetComponentInChildren<Dead>().respawnPosition));
-        Assert.Equal(2, GameObject.Find("PlayerManager").GetComponent<PlayerManager>().GetActivePlayersCount());
+        var pm = GameObject.Find("PlayerManager").GetComponent<PlayerManager>();
+        Assert.Equal(new[] { 1, 2 }, players.Select(p => p.GetComponent<Info>().numero));
+        Assert.Equal(players, pm.GetPlayersGameobject());
+        Assert.All(new[] { 1, 2 }, n => Assert.Equal(17, Energy(n).GetEnergyBars()));
+        players[0].GetComponent<Info>().estado = EstadoJugador.Muerto;
+        Assert.Same(players[1], pm.Alive());
     }
 
     [Fact] // job 2
@@ -343,12 +349,21 @@ public class PlayerJobsTests : GameTest
         var shown = Object.FindObjectOfType<GameOver>();
         Assert.NotNull(shown);
 
+        var game = GameManager.Instance;
         shown.RestartLevel(Host.Press());
         Loop.Frame(Loop.FrameTime);
         Assert.Equal("00 Scenes/NIVEL 1", SceneManager.GetActiveScene().name);
-        Assert.True(floor == null);
-        Assert.True(pm.GetPlayerOne() == null);
-        Assert.NotNull(GameManager.Instance);
+        Assert.True(floor == null && pm == null && GameObject.Find("FunctionManager") == null);
+        Assert.Same(game, GameManager.Instance);
+
+        Host.Managers();   // the reloaded scene's own objects
+        Ground();
+        var again = Spawn(Host.PlayerPrefab());
+        Assert.Same(game, GameManager.Instance);
+        Assert.Equal(2, again.GetActivePlayersCount());
+        Zone("DeadFloor", new Vector3(0, 0.5f, 6), 6f, "DeadFloor").SetActive(true);
+        WalkUntil(again.GetPlayerOne(), new Vector2(0, 1), () => !again.isAlive(again.GetPlayerOne()));
+        Assert.Same(again.GetPlayerTwo(), again.Alive());
     }
 
     [Fact] // job 15

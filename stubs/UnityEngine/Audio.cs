@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioClip and AudioSource: clips have a length, sources "play" in game time, no sound.
+// Stand-in for Unity's AudioClip and AudioSource: clips have a length, sources "play" in real time, no sound.
 // Not Unity's code: written from how the game's scripts use it.
 namespace UnityEngine
 {
@@ -18,17 +18,17 @@ namespace UnityEngine
         // Stand-in only: the clip passed to the latest PlayOneShot.
         public AudioClip lastOneShot { get; private set; }
 
-        // True until the playing clip's length has passed in scaled game time.
-        public bool isPlaying => playing != null && Time.time - startTime < playing.length;
+        // True until the playing clip's length has passed in real (unscaled) time, whatever Time.timeScale is.
+        public bool isPlaying => playing != null && Time.unscaledNow - startTime < playing.length;
 
-        public void Play() { playing = clip; startTime = Time.time; }
+        public void Play() { playing = clip; startTime = Time.unscaledNow; }
         public void Stop() => playing = null;
         public void PlayOneShot(AudioClip clip)
         {
             if (clip == null) return;
             lastOneShot = clip;
             playing = clip;
-            startTime = Time.time;
+            startTime = Time.unscaledNow;
         }
     }
 }

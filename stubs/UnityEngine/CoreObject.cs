@@ -35,7 +35,8 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go) go.transform.root.gameObject.keepOnLoad = true;
+            if (go && go.transform.parent != null) Debug.LogWarning("DontDestroyOnLoad keeps root objects only: " + go.name + " has a parent, nothing is kept.");
+            else if (go) go.keepOnLoad = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
