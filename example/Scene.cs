@@ -95,20 +95,18 @@ public static class Host
         p.tag = "Player";
         p.AddComponent<BoxCollider>(); p.AddComponent<MeshRenderer>(); p.AddComponent<MeshFilter>();
         Make("Aim", p.transform);
-        var dodge = Make("DodgeZone", p.transform, typeof(BoxCollider), typeof(DodgeZone));
-        dodge.GetComponent<BoxCollider>().isTrigger = true;
-        dodge.layer = LayerMask.NameToLayer("IgnoreLaser");
-        var dead = Make("Dead", p.transform, typeof(BoxCollider), typeof(Dead));
-        dead.GetComponent<BoxCollider>().isTrigger = true;
-        dead.GetComponent<BoxCollider>().size = Vector3.one * 1.1f;
-        dead.layer = LayerMask.NameToLayer("IgnorePlayer");   // the casts stop at the body, inside this zone
-        var interact = Make("InteractableZone", p.transform, typeof(BoxCollider), typeof(InteractableZone));
-        interact.GetComponent<BoxCollider>().isTrigger = true;
-        interact.layer = LayerMask.NameToLayer("IgnoreInteractable");
-        var eat = Make("BulletEat", p.transform, typeof(BoxCollider), typeof(BulletEat));
-        eat.GetComponent<BoxCollider>().isTrigger = true;
-        eat.GetComponent<BoxCollider>().size = Vector3.one * 3f;
-        eat.layer = LayerMask.NameToLayer("IgnoreLaserAndRotationCube");
+        GameObject Zone(string name, Type script, float size, string layer)
+        {
+            var zone = Make(name, p.transform, typeof(BoxCollider), script);
+            zone.GetComponent<BoxCollider>().isTrigger = true;
+            zone.GetComponent<BoxCollider>().size = Vector3.one * size;
+            zone.layer = LayerMask.NameToLayer(layer);
+            return zone;
+        }
+        Zone("DodgeZone", typeof(DodgeZone), 1f, "IgnoreLaser");
+        var dead = Zone("Dead", typeof(Dead), 1.1f, "IgnorePlayer");   // the casts stop at the body, inside this zone
+        Zone("InteractableZone", typeof(InteractableZone), 1f, "IgnoreInteractable");
+        Zone("BulletEat", typeof(BulletEat), 3f, "IgnoreLaserAndRotationCube");
         Make("Sign", Make("TurnOffSign", p.transform).transform).SetActive(false);
         var body = Make("Body", p.transform, typeof(MeshRenderer));
         var eye = Make("Eye", p.transform);
