@@ -68,6 +68,12 @@ public class WorldTests : GameTest
         Walk(player, new Vector2(0, -1), 0.6f);
         Loop.Run(1f);
         Assert.Equal("0", Host.Face(cube, 3));
+        Walk(player, new Vector2(0, 1), 0.6f);
+        Loop.Run(1f);
+        Assert.Equal("5", Host.Face(cube, 3));
+        player.SetActive(false); // despawned on the button: no trigger exit comes
+        Loop.Run(1f);
+        Assert.Equal("0", Host.Face(cube, 3));
     }
 
     [Fact]

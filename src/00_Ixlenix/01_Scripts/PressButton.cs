@@ -52,6 +52,7 @@ public class PressButton : MonoBehaviour
 		if (other.CompareTag("Player"))
 		{
 			playersInside++;
+			playerInside = other;
 			initialScale = base.transform.parent.localScale;
 			elapsedTime = 0f;
 			targetScale = minScale;
@@ -75,6 +76,10 @@ public class PressButton : MonoBehaviour
 	{
 		if (other.CompareTag("Player"))
 		{
+			if (other == playerInside)
+			{
+				playerInside = null;
+			}
 			playersInside = Mathf.Max(0, playersInside - 1);
 			if (playersInside == 0)
 			{
@@ -87,7 +92,7 @@ public class PressButton : MonoBehaviour
 	{
 		if (playerInside != null)
 		{
-			DoExit();
+			OnTriggerExit(playerInside);
 			playerInside = null;
 		}
 	}
