@@ -149,12 +149,16 @@ public class LevelTests : GameTest
         Assert.True(level.portal1.activeSelf && level.portal2.activeSelf);
     }
 
-    [Fact]
-    public void Nivel2LowersItsPedestalAndReactsToItsConditionZones()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)] // a one-player session: no Player2 in the scene
+    public void Nivel2LowersItsPedestalAndReactsToItsConditionZones(bool alone)
     {
-        var (p1, _) = TwoPlayers();
+        var errors = new System.IO.StringWriter();
+        Console.SetError(errors);
+        var (p1, _) = TwoPlayers(alone);
         var moni = Moni(new Vector3(0, 0, 10), 1, 2, 3);
-        var pedestal = Host.Pedestal(new Vector3(-6, 0, 6), Host.Function("addition", "x+c1", "", 1)).GetComponentInParent<Pedestal>();
+        var pedestal = Host.Pedestal(new Vector3(-1.5f, 0, 0), Host.Function("addition", "x+c1", "", 1)).GetComponentInParent<Pedestal>();
         pedestal.transform.localScale = new Vector3(1, 3, 1);
         var graphic = Host.Make("CubesGraphic", null);
         Host.Make("Cube", Host.Make("Holder", graphic.transform).transform);
@@ -181,6 +185,9 @@ public class LevelTests : GameTest
         Assert.Equal(new Vector3(0, 0, 11), moni.transform.position);
         Loop.Run(2f);
         Assert.Equal("Toma la función con E", moni.texto.text);
+        p1.GetComponentInChildren<BulletEat>().OnThrowFunctionPress(Host.Press());
+        Loop.Run(1.2f);
+        Assert.Equal("", moni.texto.text); // the tutorial goes on once a player holds the function
 
         Walk(p1, new Vector2(1, 0), 0.5f);
         Assert.Equal(new Vector3(8.959044f, 17, -30.99249f), level.respawner.transform.position);
@@ -201,6 +208,7 @@ public class LevelTests : GameTest
         Object.Destroy(level.boss);
         Loop.Run(0.1f);
         Assert.True(level.portal1.activeSelf && level.portal2.activeSelf);
+        Assert.Equal("", errors.ToString()); // no script stopped on an exception
     }
 
     [Fact]
@@ -254,12 +262,12 @@ public class LevelTests : GameTest
     }
 
     // ---- scene pieces the level scripts hold ----
-    static (GameObject, GameObject) TwoPlayers()
+    static (GameObject, GameObject) TwoPlayers(bool alone = false)
     {
         Host.Managers();
         Host.Floor(new Vector3(0, -0.5f, 0), new Vector3(80, 1, 80));
         var prefab = Host.PlayerPrefab();
-        return (Host.Join(prefab, 1, new Vector3(0, 0.5f, 0)), Host.Join(prefab, 2, new Vector3(-3, 0.5f, -3)));
+        return (Host.Join(prefab, 1, new Vector3(0, 0.5f, 0)), alone ? null : Host.Join(prefab, 2, new Vector3(-3, 0.5f, -3)));
     }
 
     /// <summary>Moni at start with her text and her points ahead on Z.</summary>

@@ -15,7 +15,13 @@ public abstract class GameTest : IDisposable
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
     }
 
-    public void Dispose() => Loop.Reset();
+    static readonly System.IO.TextWriter stderr = Console.Error;
+
+    public void Dispose()
+    {
+        Loop.Reset();
+        Console.SetError(stderr);
+    }
 }
 
 public static class Peek

@@ -100,7 +100,7 @@ public class Nivel1 : MonoBehaviour
             {
                 player1Dead.respawnInP2position = true;
             }
-            player2Dead = player2.GetComponentInChildren<Dead>();
+            player2Dead = player2 != null ? player2.GetComponentInChildren<Dead>() : null;
             if (player2Dead != null)
             {
                 player2Dead.respawnInP2position = true;

@@ -86,7 +86,7 @@ public class Nivel2 : MonoBehaviour
             {
                 player1Dead.respawnInP2position = false;
             }
-            player2Dead = player2.GetComponentInChildren<Dead>();
+            player2Dead = player2 != null ? player2.GetComponentInChildren<Dead>() : null;
             if (player2Dead != null)
             {
                 player2Dead.respawnInP2position = false;
@@ -128,7 +128,7 @@ public class Nivel2 : MonoBehaviour
             moni.SetTexto("Toma la función con E");
         }
 
-        yield return new WaitUntil(() => info1.GetBulletData() != null || info2.GetBulletData() != null);
+        yield return new WaitUntil(() => info1.GetBulletData() != null || (info2 != null && info2.GetBulletData() != null));
 
         yield return new WaitForSeconds(1f);
 
