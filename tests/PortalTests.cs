@@ -78,6 +78,14 @@ public class PortalTests : GameTest
         Interact(p1); // back on the MainPortal: a new room
         Assert.Equal(1, Rooms);
         Assert.True(Loop.RunUntil(() => p1.transform.position.x == RoomFin.x - 2, 3f));
+
+        p1.transform.position = new Vector3(-2, 0.5f, 0); // on the MainPortal again, the room still standing
+        Loop.Run(0.5f);
+        Interact(p1);
+        Loop.Run(2.5f);
+        Assert.Equal(1, Rooms);
+        Assert.Equal(-2f, p1.transform.position.x);
+        Assert.Equal(RoomFin.x + 2, p2.transform.position.x);
     }
 
     [Fact]

@@ -70,7 +70,7 @@ public class MainPortal : MonoBehaviour, Interactable
                 } 
             }
         }
-        if (playerCount == 2)
+        if (playerCount == 2 && canTeleport)
         {
             int cont = -2;
             foreach (GameObject p in players)
