@@ -166,6 +166,12 @@ public class MenuCameraTests : GameTest
         Loop.Run(0.3f);
         Assert.True(cam.GetComponent<Follow>().enabled);
         Assert.Equal(new Vector3(-10, 12, -10), cam.transform.position);
+        effects.ZoomEffect(target, 0.5f, 1f);
+        Loop.Run(0.3f);
+        effects.ShakeCamera(0.2f, 0.1f); // a shake cuts the zoom short: the camera follows again
+        Loop.Run(0.5f);
+        Assert.True(cam.GetComponent<Follow>().enabled);
+        Assert.Equal(new Vector3(-10, 12, -10), cam.transform.position);
 
         var outline = Host.Root("Outline", typeof(RotOnly));
         outline.GetComponent<RotOnly>().targetVector = Vector3.right;

@@ -8,6 +8,7 @@ public class CameraEffects : MonoBehaviour
 
 	private Follow followScript;
 	private Coroutine currentEffect;
+	private Vector3? shakeOrigin;
 
 	void Awake()
 	{
@@ -33,6 +34,8 @@ public class CameraEffects : MonoBehaviour
 	{
 		if (currentEffect != null)
 			StopCoroutine(currentEffect);
+		if (followScript != null)
+			followScript.enabled = true;
 		currentEffect = StartCoroutine(ShakeCoroutine(duration, magnitude));
 	}
 
@@ -40,7 +43,8 @@ public class CameraEffects : MonoBehaviour
 	{
 		if (cameraParent == null)
 			yield break;
-		Vector3 originalPos = cameraParent.localPosition;
+		Vector3 originalPos = shakeOrigin ?? cameraParent.localPosition;
+		shakeOrigin = originalPos;
 		float elapsed = 0f;
 		while (elapsed < duration)
 		{
@@ -51,6 +55,7 @@ public class CameraEffects : MonoBehaviour
 			yield return null;
 		}
 		cameraParent.localPosition = originalPos;
+		shakeOrigin = null;
 		currentEffect = null;
 	}
 
