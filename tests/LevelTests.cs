@@ -235,7 +235,10 @@ public class LevelTests : GameTest
         Assert.True(Loop.RunUntil(() => fin.gameObject.activeSelf, 1f));
         p2.GetComponent<Movimiento>().OnMove(Host.Press(Vector2.zero));
         Assert.Equal(0f, time.timeLevel);
-        Loop.Run(1.1f);
+        Walk(p1, new Vector2(-1, 0), 0.3f); // both step off their portals: the next level starts from none on
+        Walk(p2, new Vector2(0, 1), 0.3f);
+        Assert.Equal(0, NewPortal.contador);
+        Loop.Run(0.5f);
         Assert.True(fin.confeti.activeSelf);
         Assert.False(p2.GetComponent<BlockActions>().Get<EyeMov>("eyemov").Get<bool>("canRotate"));
         Loop.Run(6.4f);

@@ -75,7 +75,7 @@ public class NewPortal : MonoBehaviour
                 if (playerOnPortal)
                 {
                     playerOnPortal = false;
-                    contador--;
+                    contador = Mathf.Max(0, contador - 1);
                     mainModule.startColor = originalColor;
                 }
             }
