@@ -65,6 +65,10 @@ public class DodgeTests : GameTest
         hazard.SetActive(true);
         Loop.Run(0.1f);
         Assert.Equal("Dodge", player.GetComponent<MeshRenderer>().material.name);
+        var block = player.GetComponent<BlockActions>();
+        block.CantDodgeSlow();          // slow dodges off, as a shut-down player has them: refused, and no trace left
+        Assert.Equal(0f, Dash(player) + Dash(player), 3);
+        block.CanDodgeSlow();
 
         var dodge = player.GetComponent<Dodge>();
         dodge.OnMoveNormalized(Host.Press(new Vector2(1, 0)));

@@ -241,11 +241,17 @@ public class Dodge : MonoBehaviour
             blockActions.CanMove();
             blockActions.CanGiro();
         }
+        else
+        {
+            inDodgeSlow = false;
+            countDodgeSlow = maxDodgeSlow;
+        }
     }
     IEnumerator StartDodge(float horizontal, float vertical, float velocidad, float timeDodge)
     {
         if (canDodge == true)
         {
+            inDodge = true;
             blockActions.CantMove();
             myCoroutine2 = StartCoroutine(StartDoDodgeGeneral(horizontal, vertical, velocidad, timeDodge));
 
@@ -298,6 +304,7 @@ public class Dodge : MonoBehaviour
             blockActions.CanMove();
 
             rb.velocity = Vector3.zero;
+            rb.mass = 1f;
             inDodge = false;
             inAnyDodge = false;
         }
