@@ -69,6 +69,7 @@ public class Dead : MonoBehaviour
     {
         if (transform.parent.GetComponent<Info>().estado == EstadoJugador.Muerto)
         {
+            CancelInvoke("ActivePlayer");
             ActivePlayer();
         }
 
