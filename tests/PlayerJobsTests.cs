@@ -175,6 +175,10 @@ public class PlayerJobsTests : GameTest
         Assert.InRange(p.transform.eulerAngles.y, 100f, 170f);
         Loop.Run(0.3f);
         Assert.Equal(180f, p.transform.eulerAngles.y, 1);
+        Time.timeScale = 0f; // time stood still: the stick turns the player in real time, as in slow motion
+        eye.OnRotate(Host.Press(new Vector2(1, 0)));
+        Loop.Run(0.2f);
+        Assert.Equal(90f, p.transform.eulerAngles.y, 1);
     }
 
     [Theory] // job 5 and issue 3: only an IWalkable carries a jump

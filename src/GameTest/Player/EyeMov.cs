@@ -32,7 +32,7 @@ public class EyeMov : MonoBehaviour
         if (aim != Vector2.zero && GetComponent<PlayerInput>().currentControlScheme.Equals("Gamepad"))
         {
             Quaternion rotaTarget = Quaternion.LookRotation(Vector3.right * aim.x + Vector3.forward * aim.y, Vector3.up);
-            transform.rotation = Quaternion.RotateTowards(transform.rotation, rotaTarget, Time.deltaTime * rs / Time.timeScale);
+            transform.rotation = Quaternion.RotateTowards(transform.rotation, rotaTarget, Time.unscaledDeltaTime * rs);
         }
         else if(aim != Vector2.zero && GetComponent<PlayerInput>().currentControlScheme.Equals("Keyboard"))
         {
