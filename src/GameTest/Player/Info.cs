@@ -87,11 +87,11 @@ public class Info : MonoBehaviour
 
     public Vector3 GetInitialPosition()
     {
-        return transform.position;
+        return initialPosition;
     }
 
     public Vector3 GetInitialScale()
     {
-        return transform.lossyScale;
+        return initialScale;
     }
 }
