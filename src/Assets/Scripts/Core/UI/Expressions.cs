@@ -12,6 +12,7 @@ public class Expressions : MonoBehaviour
     private bool isBlinking;
     private float nextBlinkTime;
     private bool otherComponentIsUsingExpressions;
+    private Coroutine hideExpression;
 
     void Start()
     {
@@ -55,7 +56,11 @@ public class Expressions : MonoBehaviour
         otherComponentIsUsingExpressions = true;
         DisableAllExpressions();
         expressions.GetChild(1).gameObject.SetActive(true); // HappyExpression
-        StartCoroutine(HideExpressionAfterTime(duration));
+        if (hideExpression != null)
+        {
+            StopCoroutine(hideExpression);
+        }
+        hideExpression = StartCoroutine(HideExpressionAfterTime(duration));
     }
 
     public void ShowTurnOffExpression(float duration)
@@ -63,7 +68,11 @@ public class Expressions : MonoBehaviour
         otherComponentIsUsingExpressions = true;
         DisableAllExpressions();
         expressions.GetChild(2).gameObject.SetActive(true); // TurnOffExpression
-        StartCoroutine(HideExpressionAfterTime(duration));
+        if (hideExpression != null)
+        {
+            StopCoroutine(hideExpression);
+        }
+        hideExpression = StartCoroutine(HideExpressionAfterTime(duration));
     }
 
     public void DisableAllExpressions()
