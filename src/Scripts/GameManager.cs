@@ -176,9 +176,9 @@ public class GameManager : MonoBehaviour
     }
     public void ConnectControlRegister(Dictionary<int, int> jugadores)
     {
+        DestroyPanel();
         if (playerInput != null)
         {
-            DestroyPanel();
             playerInput.enabled = true;
         }
         this.jugadores = jugadores;
