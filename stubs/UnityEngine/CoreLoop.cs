@@ -314,7 +314,9 @@ namespace UnityEngine
                 case null: return Time.frameCount > c.yieldFrame;
                 case WaitForSeconds _: return Time.time >= c.resumeAt - 1e-5f;
                 case Coroutine other: return other.done;
-                case CustomYieldInstruction custom: return !custom.keepWaiting;
+                case CustomYieldInstruction custom:
+                    try { return !custom.keepWaiting; }
+                    catch (Exception e) { Finish(c); Console.Error.WriteLine($"Exception in a coroutine of {c.owner?.GetType().Name}: {e}"); return false; } // logged, and the coroutine ends
                 default: return Time.frameCount > c.yieldFrame;
             }
         }

@@ -54,7 +54,7 @@ public class Dodge : MonoBehaviour
 
         if (energyManagerObject == null)
         {
-
+            audioManager = GetComponentInChildren<PlayerAudioManager>();
             return;
         }
 
