@@ -231,6 +231,10 @@ public class LevelTests : GameTest
         Walk(p1, new Vector2(1, 0), 0.5f);
         Assert.Equal(Color.cyan, portal1.GetChild(0).GetChild(1).GetComponent<ParticleSystem>().main.startColor.color);
         Assert.False(fin.gameObject.activeSelf);
+        Object.Destroy(portal1.gameObject); // unloaded with Player1 on it: the next load counts nobody on a portal
+        Loop.Run(0.1f);
+        Assert.Equal(0, NewPortal.contador);
+        portal1 = EndPortal(new Vector3(3, 0.5f, 0), false, fin.gameObject);
         p2.GetComponent<Movimiento>().OnMove(Host.Press(new Vector2(0, -1)));
         Assert.True(Loop.RunUntil(() => fin.gameObject.activeSelf, 1f));
         p2.GetComponent<Movimiento>().OnMove(Host.Press(Vector2.zero));

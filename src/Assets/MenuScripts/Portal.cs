@@ -82,6 +82,14 @@ public class NewPortal : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        if (playerOnPortal)
+        {
+            contador = Mathf.Max(0, contador - 1);
+        }
+    }
+
     void CheckTeleport()
     {
         if (contador >= 2)
