@@ -73,6 +73,9 @@ public class CameraEffects : MonoBehaviour
 	{
 		if (currentEffect != null)
 			StopCoroutine(currentEffect);
+		if (shakeOrigin != null)
+			cameraParent.localPosition = shakeOrigin.Value;
+		shakeOrigin = null;
 		currentEffect = StartCoroutine(ZoomCoroutine(targetZoom, duration, holdTime));
 	}
 
