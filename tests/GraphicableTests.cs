@@ -39,6 +39,15 @@ public class GraphicableTests : GameTest
         Loop.Run(1.1f);
         WorldTests.Near(new Vector3(5, 3, 4), first.transform.parent.localPosition);
         Assert.Equal("5", Host.Face(first, 1));
+
+        BulletCollider.ApplyFunction(first, Host.Function("addition", "x+c1", "", 3), BulletEffect.XAXIS);
+        Loop.Run(0.5f);
+        first.gameObject.SetActive(false);   // switched off mid-move, then on again and reset
+        first.gameObject.SetActive(true);
+        first.GetComponent<Graphicable>().ResetPosition();
+        Loop.Run(1.1f);
+        WorldTests.Near(new Vector3(2, 3, 4), first.transform.parent.localPosition);
+        Assert.Equal((2f, "2", "4"), (first.Health, Host.Face(first, 1), Host.Face(first, 0)));
     }
 
     [Fact]
@@ -54,7 +63,7 @@ public class GraphicableTests : GameTest
             root.transform.localPosition = new Vector3(0, 0, 3 * i);
             var cube = Cube<GraphicableModify>(root, "GraphicableCubeModify");
             cube.transform.parent.localPosition = new Vector3(0, n, 0);
-            cube.GetComponent<GraphicableModify>().currentTypeCube = GraphicableModify.TypeCube.YCUBE;
+            cube.GetComponent<GraphicableModify>().currentTypeCube = i == 0 ? GraphicableModify.TypeCube.YCUBE : GraphicableModify.TypeCube.XCUBE;
             cube.AddComponent<FloatingTextManager>().Set("text", floating);
             cube.GetComponent<HPManager>().Set("_health", n);
             return cube.GetComponent<HPManager>();
@@ -73,12 +82,13 @@ public class GraphicableTests : GameTest
         foreach (var cube in cubes) BulletCollider.ApplyFunction(cube, up, BulletEffect.NORMAL);
         Loop.Run(1.2f);
         Assert.Equal(new[] { "3", "4" }, cubes.Select(c => Host.Face(c)));
-        Assert.Equal(new[] { 3f, 4f }, cubes.Select(c => c.transform.parent.localPosition.y));
+        Assert.Equal(new[] { new Vector3(0, 3, 0), new Vector3(4, 2, 0) }, cubes.Select(c => c.transform.parent.localPosition));
+        Assert.Equal("BulletsC/XAXIS", cubes[1].GetComponent<MeshRenderer>().material.name);
 
         button.SetActive(true);
         WorldTests.PlayerAt(Vector3.zero);
         Loop.Run(1.6f);
         Assert.Equal(new[] { "1", "2" }, cubes.Select(c => Host.Face(c)));
-        Assert.Equal(new[] { 1f, 2f }, cubes.Select(c => c.transform.parent.localPosition.y));
+        Assert.Equal(new[] { new Vector3(0, 1, 0), new Vector3(0, 2, 0) }, cubes.Select(c => c.transform.parent.localPosition));
     }
 }

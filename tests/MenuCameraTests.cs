@@ -168,11 +168,13 @@ public class MenuCameraTests : GameTest
         Assert.Equal(new Vector3(-10, 12, -10), cam.transform.position);
 
         var outline = Host.Root("Outline", typeof(RotOnly));
+        outline.transform.SetParent(Host.Make("Holder").transform);   // a turned parent: the outline still turns in world space
+        outline.transform.parent.rotation = Quaternion.Euler(0, 30, 0);
         outline.GetComponent<RotOnly>().targetVector = Vector3.right;
         outline.GetComponent<RotOnly>().rotationSpeed = 90f;
         outline.SetActive(true);
         Loop.Run(0.5f);
-        Assert.Equal(45f, outline.transform.eulerAngles.y, 0);
+        Assert.Equal(75f, outline.transform.eulerAngles.y, 0);
         Loop.Run(0.6f);
         Assert.Equal(90f, outline.transform.eulerAngles.y, 1);
         var turn = Host.Root("Turn", typeof(ToRot)).GetComponent<ToRot>();

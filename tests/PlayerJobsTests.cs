@@ -210,23 +210,26 @@ public class PlayerJobsTests : GameTest
     [Fact] // job 7
     public void AbsorbingAFunctionFillsTheHudAndThrowingItClearsIt()
     {
-        var pick = Host.Pedestal(new Vector3(0, 0, 1.5f), Host.Function("addition", "x+c1", "0, 10", 2), BulletColor.AZUL);
+        var pick = Host.Pedestal(new Vector3(0, 0, 1.5f), Host.Function("addition", "x+c1+c0", "0, 10", 2), BulletColor.AZUL);
+        var gone = Host.Pedestal(new Vector3(1.2f, 0, 0), Host.Function("addition", "x+c1", "", 1));   // nearer, destroyed inside the zone
         var hologram = Host.Make("Hologram", Host.Make("Canvas", pick.transform).transform, typeof(Image), typeof(TMPro.TextMeshProUGUI), typeof(Hologram));
         var cam = Host.Make("Main Camera", null, typeof(Camera));
         cam.tag = "MainCamera";
         cam.transform.rotation = Quaternion.Euler(60, 0, 0);
         var p = OnePlayer();
-        Assert.Equal("x+2", hologram.GetComponent<TMPro.TMP_Text>().text);
+        Assert.Equal("x+2+0", hologram.GetComponent<TMPro.TMP_Text>().text);
         Assert.Equal(new Color(0, 0, 1, 0.75f), hologram.GetComponent<Image>().color);
         Assert.Equal(pick.transform.position + Vector3.up * 2, hologram.transform.position); // floats 2 above, facing the camera
         Assert.Equal(cam.transform.forward, hologram.transform.forward);
         var eat = p.GetComponentInChildren<BulletEat>();
         var panel = GameObject.Find("FunctionManager").transform.GetChild(0);
+        Object.Destroy(gone.transform.parent.gameObject);
+        Loop.Run(0.1f);
 
         eat.OnThrowFunctionPress(Host.Press());
         Loop.Run(1f);
         Assert.True(pick.isInsidePlayer);
-        Assert.Equal("x+2", Host.HudFunction(1));
+        Assert.Equal("x+2+0", Host.HudFunction(1));
         Assert.True(panel.GetChild(5).gameObject.activeSelf);
         Assert.Equal("0", panel.Find("Domain/LeftBox/Left").GetComponent<TMPro.TMP_Text>().text);
         Assert.Equal("10", panel.Find("Domain/RightBox/Right").GetComponent<TMPro.TMP_Text>().text);

@@ -123,10 +123,11 @@ public class WorldTests : GameTest
         var hp = Host.NumberedCube("ExpandCube", 1, new Vector3(0, 1, 0));
         for (int i = 0; i < 6; i++) hp.transform.GetChild(0).GetChild(i).name = "Cara" + (i + 1);
         var walkable = Host.Make("Walkable", hp.transform.parent, typeof(BoxCollider), typeof(WalkableExpandCube));
+        hp.transform.root.gameObject.SetActive(false);
         var expand = hp.gameObject.AddComponent<SizeNumberExpandCube>();
         expand.Set("expandVector", new Vector3(4, 0, 0)).Set("initialX", 2f).Set("initialY", 2f).Set("initialZ", 2f)
               .Set("targetBoxCollider", walkable.GetComponent<BoxCollider>());
-        Host.Validate(expand);
+        hp.transform.root.gameObject.SetActive(true);   // a built player: Awake, no editor OnValidate
         hp.ApplyDamage(Host.Function("multiplication", "c1x", "", 1000));
         Loop.Run(0.1f);
         Assert.InRange(walkable.GetComponent<BoxCollider>().size.x, 1.5f, 7f);
@@ -156,14 +157,14 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void ConstructCubeKeepsItsSizeAndFitsItsNumberText()
+    public void ConstructCubeGrowsWithItsNumberAndFitsItsNumberText()
     {
         var hp = Host.NumberedCube("ConstructCube", 5, new Vector3(0, 1.5f, 0));
         for (int i = 0; i < 6; i++) hp.transform.GetChild(0).GetChild(i).name = "Cara" + (i + 1);
         Host.Validate(hp.gameObject.AddComponent<SizeNumberConstructCube>());
         hp.ApplyDamage(Host.Function("multiplication", "c1x", "", 100));
         Assert.Equal("500", Host.Face(hp));
-        Near(new Vector3(1.5f, 3f, 1.5f), hp.transform.localScale);
+        Near(new Vector3(1.5f, 3f, 1.5f) * 1.74f, hp.transform.localScale);   // 500: 1 + log10(1 + 9·499/999)
         Assert.Equal(0.15f / 1.4f, Text(hp.transform.GetChild(0).GetChild(0)).transform.localScale.x, 4);
         hp.ApplyDamage(Host.Function("subtraction", "x-c1", "", 500));
         Loop.Run(0.1f);

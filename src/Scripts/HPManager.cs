@@ -342,6 +342,7 @@ public class HPManager : MonoBehaviour
         generalColor.ApplyColor(tempMat, tempMat);
         yield return new WaitForSeconds(duration);
         generalColor.ApplyColor(originalFaces, originalCube);
+        Destroy(tempMat);
     }
 
     public void ShowWarning(string message)

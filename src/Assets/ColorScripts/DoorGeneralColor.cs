@@ -22,7 +22,7 @@ public class DoorGeneralColor : MonoBehaviour, IGeneralColor
 
     public Material GetFacesMaterial()
     {
-        return materialToAssignCube;
+        return materialToAssignFaces;
     }
 
     public Material GetCubeMaterial()

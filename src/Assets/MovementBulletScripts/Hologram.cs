@@ -42,16 +42,16 @@ public class Hologram : MonoBehaviour
             {
                 if (index >= 1 && index <= constantes.Length)
                 {
-                    input = input.Replace(match.Value, constantes[index - 1].ToString());
+                    input = System.Text.RegularExpressions.Regex.Replace(input, match.Value + @"(?!\d)", constantes[index - 1].ToString());
                 }
                 else
                 {
-                    input = input.Replace(match.Value, "0");
+                    input = System.Text.RegularExpressions.Regex.Replace(input, match.Value + @"(?!\d)", "0");
                 }
             }
             else
             {
-                input = input.Replace(match.Value, "0");
+                input = System.Text.RegularExpressions.Regex.Replace(input, match.Value + @"(?!\d)", "0");
             }
         }
 

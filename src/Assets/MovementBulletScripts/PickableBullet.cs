@@ -206,6 +206,7 @@ public class PickableBullet : MonoBehaviour
         if (distanceFromInitialPosition > maxDistance && !isInsidePlayer)
         {
             Instantiate(gameObject, initialPosition, Quaternion.identity);
+            Destroy(gameObject);
         }
     }
 }

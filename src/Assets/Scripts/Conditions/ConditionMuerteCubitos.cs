@@ -4,7 +4,7 @@ public class ConditionMuerteCubitos : BaseConditions
 {
 	bool condition= false;
 	public GameObject[] enemies;
-	private void Enabled() {
+	private void OnEnable() {
 		condition=false;
 	}
 	private void Update()

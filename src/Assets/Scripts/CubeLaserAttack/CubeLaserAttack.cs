@@ -170,7 +170,7 @@ public class CubeLaserAttack : MonoBehaviour
             r.SetActive(true);
             float change = distances[actual];
             r.GetComponent<CapsuleCollider>().height = change;
-            r.GetComponent<CapsuleCollider>().center = r.GetComponent<CapsuleCollider>().center + new Vector3(r.GetComponent<CapsuleCollider>().center.x, change * 0.435f, r.GetComponent<CapsuleCollider>().center.z);
+            r.GetComponent<CapsuleCollider>().center = new Vector3(r.GetComponent<CapsuleCollider>().center.x, change * 0.435f, r.GetComponent<CapsuleCollider>().center.z);
             actual++;
         }
     }

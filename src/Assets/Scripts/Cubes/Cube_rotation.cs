@@ -129,7 +129,7 @@ public class CubeRotation : MonoBehaviour
     public bool HipoteticalRotateFront(Vector3 position)
     {
 
-        if (!Physics.BoxCast(position - transform.forward * transform.GetChild(0).localScale.x / 2, transform.GetChild(0).localScale*1/2, transform.forward, out hit, Quaternion.identity, transform.GetChild(0).localScale.x * 1.5f, layerMask))
+        if (!(hitForward = Physics.BoxCast(position - transform.forward * transform.GetChild(0).localScale.x / 2, transform.GetChild(0).localScale*1/2, transform.forward, out hit, Quaternion.identity, transform.GetChild(0).localScale.x * 1.5f, layerMask)))
         {
             temp1 =  position + transform.forward * transform.GetChild(0).localScale.x;
             return true;
@@ -158,7 +158,7 @@ public class CubeRotation : MonoBehaviour
     }
     public bool HipoteticalRotateLeft(Vector3 position)
     {
-        if (!Physics.BoxCast(position + transform.right * transform.GetChild(0).localScale.x / 2, transform.GetChild(0).localScale*1/2, -transform.right, out hit, Quaternion.identity, transform.GetChild(0).localScale.x * 1.5f, layerMask))
+        if (!(hitLeft = Physics.BoxCast(position + transform.right * transform.GetChild(0).localScale.x / 2, transform.GetChild(0).localScale*1/2, -transform.right, out hit, Quaternion.identity, transform.GetChild(0).localScale.x * 1.5f, layerMask)))
         {
             temp1 = position - transform.right * transform.GetChild(0).localScale.x;
             return true;
@@ -187,7 +187,7 @@ public class CubeRotation : MonoBehaviour
     }
     public bool HipoteticalRotateBack(Vector3 position)
     {
-        if (!Physics.BoxCast(position + transform.forward * transform.GetChild(0).localScale.x / 2, transform.GetChild(0).localScale * 1/2, -transform.forward, out hit, Quaternion.identity, transform.GetChild(0).localScale.x * 1.5f, layerMask))
+        if (!(hitBackward = Physics.BoxCast(position + transform.forward * transform.GetChild(0).localScale.x / 2, transform.GetChild(0).localScale * 1/2, -transform.forward, out hit, Quaternion.identity, transform.GetChild(0).localScale.x * 1.5f, layerMask)))
         {
             temp1 = position - transform.forward * transform.GetChild(0).localScale.x;
             return true;
@@ -216,7 +216,7 @@ public class CubeRotation : MonoBehaviour
 
     public bool HipoteticalRotateRight(Vector3 position)
     {
-        if (!Physics.BoxCast(position - transform.right * transform.GetChild(0).localScale.x / 2, transform.GetChild(0).localScale * 1/2, transform.right, out hit, Quaternion.identity, transform.GetChild(0).localScale.x * 1.5f, layerMask))
+        if (!(hitRight = Physics.BoxCast(position - transform.right * transform.GetChild(0).localScale.x / 2, transform.GetChild(0).localScale * 1/2, transform.right, out hit, Quaternion.identity, transform.GetChild(0).localScale.x * 1.5f, layerMask)))
         {
             temp1 = position + transform.right * transform.GetChild(0).localScale.x;
             return true;

@@ -135,19 +135,19 @@ public class FunctionManager : MonoBehaviour
             Match match = Regex.Match(input, pattern);
             if (int.TryParse(match.Value.Substring(1), out int index))
             {
-                if (index <= constantes.Length)
+                if (index >= 1 && index <= constantes.Length)
                 {
-                    input = input.Replace(match.Value, constantes[index - 1].ToString());
+                    input = Regex.Replace(input, match.Value + @"(?!\d)", constantes[index - 1].ToString());
                 }
                 else
                 {
-                    input = input.Replace(match.Value, 0.ToString());
+                    input = Regex.Replace(input, match.Value + @"(?!\d)", 0.ToString());
                 }
 
             }
             else
             {
-                input = input.Replace(match.Value, 0.ToString());
+                input = Regex.Replace(input, match.Value + @"(?!\d)", 0.ToString());
             }
         }
 

@@ -93,6 +93,7 @@ public class BulletEat : MonoBehaviour
     {
         GameObject nearestBullet = null;
         float nearestDistance = float.MaxValue;
+        bulletsInTrigger.RemoveAll(bullet => bullet == null || !bullet.activeInHierarchy); // destruida o desactivada dentro del trigger: no llega OnTriggerExit
 
         foreach (var bullet in bulletsInTrigger)
         {

@@ -20,7 +20,7 @@ public class RotOnly : MonoBehaviour
 
         if (transform.parent != null)
         {
-            transform.rotation = rotationHelper.transform.rotation * Quaternion.Inverse(transform.parent.rotation);
+            transform.localRotation = Quaternion.Inverse(transform.parent.rotation) * rotationHelper.transform.rotation;
         }
         else
         {

@@ -115,6 +115,12 @@ public class Graphicable : MonoBehaviour
         isCoroutineRunning = false;
     }
 
+    // Al desactivar el objeto se detiene la coroutine; el siguiente movimiento vuelve a arrancar la cola
+    private void OnDisable()
+    {
+        isCoroutineRunning = false;
+    }
+
     // Suaviza el movimiento del cubo hasta la posición objetivo
     protected IEnumerator SmoothMove(Vector3 targetPosition, float duration)
     {
@@ -146,10 +152,14 @@ public class Graphicable : MonoBehaviour
         HPManager hp = GetComponent<HPManager>();
         if (hp != null)
         {
-            
+            BulletEffect current = be;
+            be = BulletEffect.XAXIS;
             hp.Health = initialHealthPosition.x;
+            be = BulletEffect.YAXIS;
             hp.Health = initialHealthPosition.y;
+            be = BulletEffect.ZAXIS;
             hp.Health = initialHealthPosition.z;
+            ChangeType(current);
         }
     }
 

@@ -115,7 +115,7 @@ public class GraphicableModify : Graphicable
             if (parentList.GetCounter() >= parentList.hpManagers.Count)
             {
                 CanPassHpManager = true;
-                Move(initialHealth, finalHealth, currentTypeCube == TypeCube.YCUBE ? BulletEffect.YAXIS: BulletEffect.ZAXIS);
+                Move(initialHealth, finalHealth, currentTypeCube == TypeCube.XCUBE ? BulletEffect.XAXIS : currentTypeCube == TypeCube.YCUBE ? BulletEffect.YAXIS : currentTypeCube == TypeCube.ZCUBE ? BulletEffect.ZAXIS : BulletEffect.NORMAL);
                 hpManager.ApplyDamage(bullet);
                 CanPassHpManager = false;
                 if (contadorAportado >= parentList.hpManagers.Count)

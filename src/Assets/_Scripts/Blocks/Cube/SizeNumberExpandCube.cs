@@ -43,6 +43,11 @@ public class SizeNumberExpandCube : MonoBehaviour, ISizeNumber
     // Valores objetivo
     private Vector3 targetSizeVector;
 
+    private void Awake()
+    {
+        OnValidate();
+    }
+
     private void OnValidate()
     {
         // Detectar qué ejes se expanden

@@ -30,7 +30,7 @@ public class SizeNumberConstructCube : MonoBehaviour, ISizeNumber
 
 		// Interpolacion logaritmica entre minMultiply y maxMultiply
 		float multi = Mathf.Lerp(minMultiply, maxMultiply, Mathf.Log10(1 + 9 * t)); 
-		Vector3 newSize = new Vector3(initialX, initialY, initialZ);
+		Vector3 newSize = new Vector3(initialX, initialY, initialZ) * multi;
 
 		transform.localScale = newSize; // Cambia la escala del cubo
 
