@@ -316,7 +316,7 @@ namespace UnityEngine
                 case Coroutine other: return other.done;
                 case CustomYieldInstruction custom:
                     try { return !custom.keepWaiting; }
-                    catch (Exception e) { Finish(c); Console.Error.WriteLine($"Exception in a coroutine of {c.owner?.GetType().Name}: {e}"); return false; } // logged, and the coroutine ends
+                    catch (Exception e) { Fail(c, e); return false; }
                 default: return Time.frameCount > c.yieldFrame;
             }
         }
@@ -335,7 +335,7 @@ namespace UnityEngine
                 var top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Finish(co); Console.Error.WriteLine($"Exception in a coroutine of {co.owner?.GetType().Name}: {e}"); return; }
+                catch (Exception e) { Fail(co, e); return; }
                 if (co.done) return;
                 if (!more)
                 {
@@ -350,6 +350,13 @@ namespace UnityEngine
                 if (current is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
                 return;
             }
+        }
+
+        // Unity logs an exception thrown in a coroutine or in its wait condition, and that coroutine ends
+        static void Fail(Coroutine co, Exception e)
+        {
+            Finish(co);
+            Console.Error.WriteLine($"Exception in a coroutine of {co.owner?.GetType().Name}: {e}");
         }
 
         static void Finish(Coroutine co)
