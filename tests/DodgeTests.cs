@@ -1,4 +1,4 @@
-// Job 11: the two-button dash (Dodge, MeshTrail), boosted on a DodgeBoost pad (DodgeBoost, DodgeBoostZone),
+// The two-button dash (Dodge, MeshTrail), boosted on a DodgeBoost pad (DodgeBoost, DodgeBoostZone),
 // slow motion after touching a "Dodgeable" zone (DodgeZone, TimeManager), one air dash per jump.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// World job 20 (graphicable cubes placed and moved by their numbers, linked lists) and the reset button of job 16.
+// Graphicable cubes placed and moved by their numbers, linked lists, and their reset button.
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;

@@ -1,4 +1,4 @@
-// Player jobs (JOBS.md 1–7, 10, 12, 13, 15): each run through the game's own scripts in a small scene.
+// Player jobs: each run through the game's own scripts in a small scene.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -54,7 +54,7 @@ public class PlayerJobsTests : GameTest
         move.OnMove(Host.Release(Vector2.zero));
     }
 
-    [Fact] // job 1
+    [Fact]
     public void TwoPlayersJoinTheHudAndSeventeenEnergyBars()
     {
         Host.Managers();
@@ -80,7 +80,7 @@ public class PlayerJobsTests : GameTest
         }
     }
 
-    [Fact] // job 1: CreatePlayersTest, the test scenes' spawner: both on the first device, 2 units apart, respawning at (0, 0.75, 0)
+    [Fact] // CreatePlayersTest, the test scenes' spawner: both on the first device, 2 units apart, respawning at (0, 0.75, 0)
     public void CreatePlayersTestSpawnsTwoKeyboardPlayersAtItsStart()
     {
         Host.Managers();
@@ -104,7 +104,7 @@ public class PlayerJobsTests : GameTest
         Assert.Same(players[1], pm.Alive());
     }
 
-    [Fact] // job 2
+    [Fact]
     public void TheLastDeviceUsedSwitchesEveryPlayersControlScheme()
     {
         Host.Managers();
@@ -123,7 +123,7 @@ public class PlayerJobsTests : GameTest
         Assert.All(players, p => Assert.Equal("Keyboard", Scheme(p)));
     }
 
-    [Fact] // job 2: GameManager.OnSceneLoaded joined to SceneManager.sceneLoaded
+    [Fact] // GameManager.OnSceneLoaded joined to SceneManager.sceneLoaded
     public void AfterASceneLoadTheLastDevicesSchemeIsAppliedAgain()
     {
         Host.Managers();
@@ -142,7 +142,7 @@ public class PlayerJobsTests : GameTest
         Assert.Equal("Gamepad", Scheme(p));
     }
 
-    [Fact] // job 3
+    [Fact]
     public void MovingRightForHalfASecondGoesThreeUnits()
     {
         var p = OnePlayer();
@@ -154,7 +154,7 @@ public class PlayerJobsTests : GameTest
         Assert.Equal(0f, p.transform.position.z, 3);
     }
 
-    [Fact] // job 4
+    [Fact]
     public void KeyboardAimLooksAtTheMousesGroundPointAndTheStickTurnsThePlayer()
     {
         var p = OnePlayer();
@@ -181,7 +181,7 @@ public class PlayerJobsTests : GameTest
         Assert.Equal(90f, p.transform.eulerAngles.y, 1);
     }
 
-    [Theory] // job 5 and issue 3: only an IWalkable carries a jump
+    [Theory] // only an IWalkable carries a jump
     [InlineData(true, 2f)]
     [InlineData(false, 0f)]
     public void AJumpRisesTwoUnitsOnlyFromAWalkableFloor(bool walkable, float rise)
@@ -199,7 +199,7 @@ public class PlayerJobsTests : GameTest
         Assert.Equal(start, p.transform.position.y, 2);
     }
 
-    [Fact] // job 6
+    [Fact]
     public void ASpinTurnsAroundAndEndsAtTheStartRotation()
     {
         var p = OnePlayer();
@@ -211,7 +211,7 @@ public class PlayerJobsTests : GameTest
         Assert.Equal(30f, p.transform.eulerAngles.y, 2);
     }
 
-    [Fact] // job 7
+    [Fact]
     public void AbsorbingAFunctionFillsTheHudAndThrowingItClearsIt()
     {
         var pick = Host.Pedestal(new Vector3(0, 0, 1.5f), Host.Function("addition", "x+c1+c0", "0, 10", 2), BulletColor.AZUL);
@@ -248,7 +248,7 @@ public class PlayerJobsTests : GameTest
         Assert.False(panel.GetChild(5).gameObject.activeSelf);
     }
 
-    [Fact] // job 10
+    [Fact]
     public void EnergyRegeneratesAndAChargerZoneSpeedsItUp()
     {
         var p = OnePlayer();
@@ -266,7 +266,7 @@ public class PlayerJobsTests : GameTest
         Assert.Equal(17, energy.GetEnergyBars());
     }
 
-    [Fact] // job 10
+    [Fact]
     public void AtZeroEnergyThePlayerShutsDownAndComesBackWithTenBars()
     {
         var p = OnePlayer();
@@ -289,7 +289,7 @@ public class PlayerJobsTests : GameTest
         Assert.Equal(3f, p.transform.position.x, 1);
     }
 
-    [Fact] // job 12
+    [Fact]
     public void SwitchingFufuMovesInputAndTheLastSchemeToThePartner()
     {
         Host.Managers();
@@ -311,7 +311,7 @@ public class PlayerJobsTests : GameTest
         Assert.Same(p1, pm.GetMainPlayer());
     }
 
-    [Fact] // job 13
+    [Fact]
     public void DeadFloorKillsAndThePlayerRespawnsAtTheCheckpointAfterFiveSeconds()
     {
         Host.Managers();
@@ -336,7 +336,7 @@ public class PlayerJobsTests : GameTest
         Assert.Equal(checkpoint.transform.position, p1.transform.position);
     }
 
-    [Fact] // job 13
+    [Fact]
     public void BothDeadSpawnsGameOverAndRestartReloadsTheLevel()
     {
         SceneManager.LoadScene("00 Scenes/NIVEL 1");
@@ -373,7 +373,7 @@ public class PlayerJobsTests : GameTest
         Assert.Same(again.GetPlayerTwo(), again.Alive());
     }
 
-    [Fact] // job 15
+    [Fact]
     public void PlayerAudioManagerPlaysTheNamedChildsClip()
     {
         var p = OnePlayer();

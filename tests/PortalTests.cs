@@ -1,4 +1,4 @@
-// Portals (JOBS.md 14, issue 6): InteractableZone → MainPortal/Portal → RoomManager, and PortalActivate.
+// Portals: InteractableZone → MainPortal/Portal → RoomManager, and PortalActivate.
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 8 and 9: a function shot (bullet or charged laser) at a numbered cube changes its number by the
+// A function shot (bullet or charged laser) at a numbered cube changes its number by the
 // function's rule, through Shoot/LaserShoot → BulletCollider/BulletLaserCollider → HPManager.
 using TMPro;
 using UnityEngine;

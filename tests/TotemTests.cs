@@ -1,4 +1,4 @@
-// World job 19 (totem stack) and the reset button of job 16, with SizeNumberVector sizing through TransformExtensions.
+// The totem stack and its reset button, with SizeNumberVector sizing through TransformExtensions.
 using System.Linq;
 using TMPro;
 using UnityEngine;

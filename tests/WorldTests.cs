@@ -1,4 +1,4 @@
-// World jobs 16–18 and 21 (floor buttons, number-driven shapes, doors, fusion barriers), and issue 3's
+// Floor buttons, number-driven shapes, doors and fusion barriers, and the
 // "Cube"/"Door" faces and the resizing through TransformExtensions.
 using System;
 using System.Collections.Generic;
