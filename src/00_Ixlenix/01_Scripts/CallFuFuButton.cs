@@ -28,50 +28,50 @@ public class CallFuFuButton : MonoBehaviour, IButton
 	private void AssignMaterialsAccordingToPlayer()
 	{
 		mainPlayer = playerManager.GetMainPlayer();
-		Material material = Resources.Load<Material>("CallFuFuButton/CallFuFuButtonColorBaseBlack");
-		Material material2 = Resources.Load<Material>("CallFuFuButton/CallFuFuButtonColorBasePink");
-		Material material3 = Resources.Load<Material>("CallFuFuButton/CallFuFuButtonColorBlack");
-		Material material4 = Resources.Load<Material>("CallFuFuButton/CallFuFuButtonPink");
-		if (material == null || material2 == null || material3 == null || material4 == null)
+		Material baseBlackMaterial = Resources.Load<Material>("CallFuFuButton/CallFuFuButtonColorBaseBlack");
+		Material basePinkMaterial = Resources.Load<Material>("CallFuFuButton/CallFuFuButtonColorBasePink");
+		Material blackMaterial = Resources.Load<Material>("CallFuFuButton/CallFuFuButtonColorBlack");
+		Material pinkMaterial = Resources.Load<Material>("CallFuFuButton/CallFuFuButtonPink");
+		if (baseBlackMaterial == null || basePinkMaterial == null || blackMaterial == null || pinkMaterial == null)
 		{
 			Debug.LogError("Alguno de los materiales no fue encontrado en Resources/CallFuFuButton/");
 			return;
 		}
-		int num = 0;
-		Info component = mainPlayer.GetComponent<Info>();
-		if (component != null)
+		int playerNumber = 0;
+		Info playerInfo = mainPlayer.GetComponent<Info>();
+		if (playerInfo != null)
 		{
-			num = component.numero;
+			playerNumber = playerInfo.numero;
 		}
 		else
 		{
 			Debug.LogWarning("Componente Info no encontrado en mainPlayer.");
 		}
-		Renderer component2 = GetComponent<Renderer>();
-		Renderer renderer = ((base.transform.childCount > 0) ? base.transform.GetChild(0).GetComponent<Renderer>() : null);
-		if (component2 == null)
+		Renderer baseRenderer = GetComponent<Renderer>();
+		Renderer childRenderer = transform.childCount > 0 ? transform.GetChild(0).GetComponent<Renderer>() : null;
+		if (baseRenderer == null)
 		{
 			Debug.LogWarning("Renderer no encontrado en el objeto base.");
 			return;
 		}
-		if (renderer == null)
+		if (childRenderer == null)
 		{
 			Debug.LogWarning("Renderer no encontrado en el hijo 0.");
 			return;
 		}
-		if (num == 1)
+		if (playerNumber == 1)
 		{
-			component2.material = material2;
-			renderer.material = material4;
-			base.transform.GetChild(2).gameObject.SetActive(value: false);
-			base.transform.GetChild(1).gameObject.SetActive(value: true);
+			baseRenderer.material = basePinkMaterial;
+			childRenderer.material = pinkMaterial;
+			transform.GetChild(2).gameObject.SetActive(false);
+			transform.GetChild(1).gameObject.SetActive(true);
 		}
-		else if (num == 2)
+		else if (playerNumber == 2)
 		{
-			component2.material = material;
-			renderer.material = material3;
-			base.transform.GetChild(1).gameObject.SetActive(value: false);
-			base.transform.GetChild(2).gameObject.SetActive(value: true);
+			baseRenderer.material = baseBlackMaterial;
+			childRenderer.material = blackMaterial;
+			transform.GetChild(1).gameObject.SetActive(false);
+			transform.GetChild(2).gameObject.SetActive(true);
 		}
 		else
 		{
@@ -87,13 +87,12 @@ public class CallFuFuButton : MonoBehaviour, IButton
 			Debug.LogWarning("Uno o ambos jugadores no encontrados.");
 			return;
 		}
-		Vector3 position = base.transform.position;
-		float num = Vector3.Distance(playerOne.transform.position, position);
-		float num2 = Vector3.Distance(playerTwo.transform.position, position);
-		GameObject obj = ((num > num2) ? playerOne : playerTwo);
-		GameObject obj2 = ((num > num2) ? playerTwo : playerOne);
-		Vector3 position2 = obj2.transform.position + teleportOffset;
-		obj.transform.position = position2;
+		Vector3 position = transform.position;
+		float distanceOne = Vector3.Distance(playerOne.transform.position, position);
+		float distanceTwo = Vector3.Distance(playerTwo.transform.position, position);
+		GameObject fartherPlayer = distanceOne > distanceTwo ? playerOne : playerTwo;
+		GameObject nearerPlayer = distanceOne > distanceTwo ? playerTwo : playerOne;
+		fartherPlayer.transform.position = nearerPlayer.transform.position + teleportOffset;
 	}
 	public void OnButtonExit()
 	{
@@ -123,24 +122,23 @@ public class CallFuFuButton : MonoBehaviour, IButton
 		{
 			if (mainPlayer != null)
 			{
-				GameObject gameObject = GameObject.FindGameObjectWithTag("Player");
-				if (gameObject != null)
+				GameObject player = GameObject.FindGameObjectWithTag("Player");
+				if (player != null)
 				{
-					float num = Vector3.Distance(gameObject.transform.position, base.transform.position);
-					if (num <= 1.5f)
+					if (Vector3.Distance(player.transform.position, transform.position) <= 1.5f)
 					{
-						base.transform.GetChild(1).gameObject.SetActive(value: false);
-						base.transform.GetChild(2).gameObject.SetActive(value: false);
+						transform.GetChild(1).gameObject.SetActive(false);
+						transform.GetChild(2).gameObject.SetActive(false);
 					}
 					else if (mainPlayer.GetComponent<Info>().numero == 1)
 					{
-						base.transform.GetChild(1).gameObject.SetActive(value: true);
-						base.transform.GetChild(2).gameObject.SetActive(value: false);
+						transform.GetChild(1).gameObject.SetActive(true);
+						transform.GetChild(2).gameObject.SetActive(false);
 					}
 					else if (mainPlayer.GetComponent<Info>().numero == 2)
 					{
-						base.transform.GetChild(1).gameObject.SetActive(value: false);
-						base.transform.GetChild(2).gameObject.SetActive(value: true);
+						transform.GetChild(1).gameObject.SetActive(false);
+						transform.GetChild(2).gameObject.SetActive(true);
 					}
 				}
 			}

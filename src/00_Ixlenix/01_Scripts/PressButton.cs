@@ -13,10 +13,10 @@ public class PressButton : MonoBehaviour
 	private int playersInside;
 	private void Start()
 	{
-		minScale = new Vector3(base.transform.parent.localScale.x, 0.1f, base.transform.parent.localScale.z);
-		maxScale = new Vector3(base.transform.parent.localScale.x, 3f, base.transform.parent.localScale.z);
+		minScale = new Vector3(transform.parent.localScale.x, 0.1f, transform.parent.localScale.z);
+		maxScale = new Vector3(transform.parent.localScale.x, 3f, transform.parent.localScale.z);
 		targetScale = maxScale;
-		initialScale = base.transform.parent.localScale;
+		initialScale = transform.parent.localScale;
 		canActivate = true;
 		hasTouched = false;
 	}
@@ -26,17 +26,17 @@ public class PressButton : MonoBehaviour
 		if (elapsedTime <= 1f)
 		{
 			elapsedTime += Time.deltaTime * 2.5f;
-			base.transform.parent.localScale = Vector3.Lerp(initialScale, targetScale, elapsedTime);
+			transform.parent.localScale = Vector3.Lerp(initialScale, targetScale, elapsedTime);
 		}
-		if (base.transform.parent.localScale.y < 0.15 && canActivate)
+		if (transform.parent.localScale.y < 0.15 && canActivate)
 		{
 			TriggerEffect();
 			canActivate = false;
 		}
-		if (base.transform.parent.localScale.y > 1f && !canActivate)
+		if (transform.parent.localScale.y > 1f && !canActivate)
 		{
 			canActivate = true;
-			if (base.transform.parent.localScale.y > 0.9f)
+			if (transform.parent.localScale.y > 0.9f)
 			{
 				TriggerEffectExit();
 			}
@@ -53,7 +53,7 @@ public class PressButton : MonoBehaviour
 		{
 			playersInside++;
 			playerInside = other;
-			initialScale = base.transform.parent.localScale;
+			initialScale = transform.parent.localScale;
 			elapsedTime = 0f;
 			targetScale = minScale;
 			if (!hasTouched)
@@ -99,12 +99,12 @@ public class PressButton : MonoBehaviour
 
 	private void DoExit()
 	{
-		initialScale = base.transform.parent.localScale;
+		initialScale = transform.parent.localScale;
 		elapsedTime = 0f;
 		targetScale = maxScale;
 		hasTouched = false;
 		playerInside = null;
-		if (base.transform.parent.localScale.y > 0.9f)
+		if (transform.parent.localScale.y > 0.9f)
 		{
 			TriggerEffectExit();
 		}
@@ -148,7 +148,7 @@ public class PressButton : MonoBehaviour
 
 	private IButton GetButtonComponent()
 	{
-		Transform buttonRoot = base.transform.parent?.parent;
+		Transform buttonRoot = transform.parent?.parent;
 		if (buttonRoot != null)
 		{
 			return buttonRoot.GetComponent<IButton>();
