@@ -9,10 +9,10 @@ public class CubeRotation : MonoBehaviour
     private GameObject[] centerCaraA = new GameObject[4];
     private GameObject[] centerCaraB = new GameObject[4];
 
-    private Quaternion rotY = Quaternion.AngleAxis(90, new Vector3(0, 1, 0));
-    private Quaternion rotY2 = Quaternion.AngleAxis(90, new Vector3(0, -1, 0));
-    private Quaternion rotY3 = Quaternion.AngleAxis(180, new Vector3(0, -1, 0));
-    private Quaternion rotY4 = Quaternion.AngleAxis(180, new Vector3(0, 1, 0));
+    private Quaternion rotY90 = Quaternion.AngleAxis(90, new Vector3(0, 1, 0));
+    private Quaternion rotYMinus90 = Quaternion.AngleAxis(90, new Vector3(0, -1, 0));
+    private Quaternion rotYMinus180 = Quaternion.AngleAxis(180, new Vector3(0, -1, 0));
+    private Quaternion rotY180 = Quaternion.AngleAxis(180, new Vector3(0, 1, 0));
 
     private float angle1;
     private float angle3;
@@ -302,68 +302,67 @@ public class CubeRotation : MonoBehaviour
 
     private void SetReferencesToW()
     {
-        centerCaraB[2].transform.localRotation = rotY3* centerCaraB[2].transform.localRotation;
-        centerCaraB[3].transform.localRotation = rotY4 * centerCaraB[3].transform.localRotation;
-        centerCaraA[0].transform.localRotation = rotY * centerCaraA[0].transform.localRotation;
-        centerCaraA[2].transform.localRotation =rotY2* centerCaraA[2].transform.localRotation;
+        centerCaraB[2].transform.localRotation = rotYMinus180* centerCaraB[2].transform.localRotation;
+        centerCaraB[3].transform.localRotation = rotY180 * centerCaraB[3].transform.localRotation;
+        centerCaraA[0].transform.localRotation = rotY90 * centerCaraA[0].transform.localRotation;
+        centerCaraA[2].transform.localRotation =rotYMinus90* centerCaraA[2].transform.localRotation;
     }
     private void SetReferencesToS()
     {
-        centerCaraB[1].transform.localRotation = rotY4 * centerCaraB[1].transform.localRotation;
-        centerCaraB[2].transform.localRotation = rotY3 * centerCaraB[2].transform.localRotation;
-        centerCaraA[0].transform.localRotation = rotY2 * centerCaraA[0].transform.localRotation;
-        centerCaraA[2].transform.localRotation = rotY * centerCaraA[2].transform.localRotation;
+        centerCaraB[1].transform.localRotation = rotY180 * centerCaraB[1].transform.localRotation;
+        centerCaraB[2].transform.localRotation = rotYMinus180 * centerCaraB[2].transform.localRotation;
+        centerCaraA[0].transform.localRotation = rotYMinus90 * centerCaraA[0].transform.localRotation;
+        centerCaraA[2].transform.localRotation = rotY90 * centerCaraA[2].transform.localRotation;
     }
     private void SetReferencesToA()
     {
-        centerCaraA[0].transform.localRotation = rotY * centerCaraA[0].transform.localRotation;
-        centerCaraA[1].transform.localRotation = rotY * centerCaraA[1].transform.localRotation;
-        centerCaraA[2].transform.localRotation = rotY * centerCaraA[2].transform.localRotation;
-        centerCaraA[3].transform.localRotation = rotY * centerCaraA[3].transform.localRotation;
-        centerCaraB[0].transform.localRotation = rotY * centerCaraB[0].transform.localRotation;
-        centerCaraB[2].transform.localRotation = rotY2 * centerCaraB[2].transform.localRotation;
+        centerCaraA[0].transform.localRotation = rotY90 * centerCaraA[0].transform.localRotation;
+        centerCaraA[1].transform.localRotation = rotY90 * centerCaraA[1].transform.localRotation;
+        centerCaraA[2].transform.localRotation = rotY90 * centerCaraA[2].transform.localRotation;
+        centerCaraA[3].transform.localRotation = rotY90 * centerCaraA[3].transform.localRotation;
+        centerCaraB[0].transform.localRotation = rotY90 * centerCaraB[0].transform.localRotation;
+        centerCaraB[2].transform.localRotation = rotYMinus90 * centerCaraB[2].transform.localRotation;
     }
 
     private void SetReferencesToD()
     {
-        centerCaraA[0].transform.localRotation = rotY2 * centerCaraA[0].transform.localRotation;
-        centerCaraA[1].transform.localRotation = rotY2 * centerCaraA[1].transform.localRotation;
-        centerCaraA[2].transform.localRotation = rotY2 * centerCaraA[2].transform.localRotation;
-        centerCaraA[3].transform.localRotation = rotY2 * centerCaraA[3].transform.localRotation;
-        centerCaraB[0].transform.localRotation = rotY2 * centerCaraB[0].transform.localRotation;
-        centerCaraB[2].transform.localRotation = rotY * centerCaraB[2].transform.localRotation;
+        centerCaraA[0].transform.localRotation = rotYMinus90 * centerCaraA[0].transform.localRotation;
+        centerCaraA[1].transform.localRotation = rotYMinus90 * centerCaraA[1].transform.localRotation;
+        centerCaraA[2].transform.localRotation = rotYMinus90 * centerCaraA[2].transform.localRotation;
+        centerCaraA[3].transform.localRotation = rotYMinus90 * centerCaraA[3].transform.localRotation;
+        centerCaraB[0].transform.localRotation = rotYMinus90 * centerCaraB[0].transform.localRotation;
+        centerCaraB[2].transform.localRotation = rotY90 * centerCaraB[2].transform.localRotation;
     }
     public bool relcoatePivot(float offSetNuevo)
     {
         float altura = transform.parent.position.y;
         float tempOffs = offSetMov + altura;
-        float otempOffs = offSetNuevo;
         offSetMov = offSetNuevo - altura;
 
         switch (dir)
         {
             case 1:
-                GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(0, 0, -tempOffs + otempOffs));
-                base.transform.GetChild(0).localPosition = new Vector3(base.transform.GetChild(0).localPosition.x, base.transform.GetChild(0).localPosition.y, -otempOffs + altura);
+                GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(0, 0, -tempOffs + offSetNuevo));
+                transform.GetChild(0).localPosition = new Vector3(transform.GetChild(0).localPosition.x, transform.GetChild(0).localPosition.y, -offSetNuevo + altura);
                 return true;
             
             
             case 2:
-                GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(-(-tempOffs + otempOffs), 0, 0));
-                base.transform.GetChild(0).localPosition = new Vector3( otempOffs - altura, base.transform.GetChild(0).localPosition.y, base.transform.GetChild(0).localPosition.z);
+                GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(-(-tempOffs + offSetNuevo), 0, 0));
+                transform.GetChild(0).localPosition = new Vector3( offSetNuevo - altura, transform.GetChild(0).localPosition.y, transform.GetChild(0).localPosition.z);
                 return true;
            
 
             case 3:
-                GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(0, 0, -(-tempOffs + otempOffs)));
-                base.transform.GetChild(0).localPosition = new Vector3(base.transform.GetChild(0).localPosition.x, base.transform.GetChild(0).localPosition.y, otempOffs - altura);
+                GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(0, 0, -(-tempOffs + offSetNuevo)));
+                transform.GetChild(0).localPosition = new Vector3(transform.GetChild(0).localPosition.x, transform.GetChild(0).localPosition.y, offSetNuevo - altura);
                 return true;
                 
          
 
             case 4:
-                GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(-tempOffs + otempOffs, 0, 0));
-                base.transform.GetChild(0).localPosition = new Vector3( -otempOffs + altura, base.transform.GetChild(0).localPosition.y, base.transform.GetChild(0).localPosition.z);
+                GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(-tempOffs + offSetNuevo, 0, 0));
+                transform.GetChild(0).localPosition = new Vector3( -offSetNuevo + altura, transform.GetChild(0).localPosition.y, transform.GetChild(0).localPosition.z);
                 return true;
            
             default:
