@@ -43,9 +43,9 @@ public class NewPortal : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            string playerTag = other.name;
+            string playerName = other.name;
 
-            if (!player2 && playerTag == "Player1" && !playerOnPortal)
+            if (!player2 && playerName == "Player1" && !playerOnPortal)
             {
                 playerOnPortal = true;
                 contador++;
@@ -54,7 +54,7 @@ public class NewPortal : MonoBehaviour
             }
 
 
-            else if (player2 && playerTag == "Player2" && !playerOnPortal)
+            else if (player2 && playerName == "Player2" && !playerOnPortal)
             {
                 playerOnPortal = true;
                 contador++;
@@ -68,9 +68,9 @@ public class NewPortal : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            string playerTag = other.name;
+            string playerName = other.name;
 
-            if ((!player2 && playerTag == "Player1") || (player2 && playerTag == "Player2"))
+            if ((!player2 && playerName == "Player1") || (player2 && playerName == "Player2"))
             {
                 if (playerOnPortal)
                 {
