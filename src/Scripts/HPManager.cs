@@ -358,9 +358,9 @@ public class HPManager : MonoBehaviour
         generalColor = transform.GetComponentInParent<IGeneralColor>();
         if (generalColor != null)
         {
-            Material original = generalColor.GetFacesMaterial();
-            Material original2 = generalColor.GetCubeMaterial();
-            StartCoroutine(FlashMaterial(generalColor, flashMaterial, original, original2, 0.05f));
+            Material originalFaces = generalColor.GetFacesMaterial();
+            Material originalCube = generalColor.GetCubeMaterial();
+            StartCoroutine(FlashMaterial(generalColor, flashMaterial, originalFaces, originalCube, 0.05f));
         }
     }
 
@@ -374,7 +374,7 @@ public class HPManager : MonoBehaviour
                 {
                     anim.PlayDeadAnimation();
                 }
-                Destroy(gameObject.gameObject.transform.parent.parent.gameObject);
+                Destroy(transform.parent.parent.gameObject);
                 break;
             case "GraphicableCube":
                 break;
@@ -385,21 +385,21 @@ public class HPManager : MonoBehaviour
             case "PlataformCube":
                 break;
             case "StaticCube":
-                IDeadAnimation anim3 = GetComponentInChildren<IDeadAnimation>();
-                if (anim3 != null)
+                IDeadAnimation staticCubeAnim = GetComponentInChildren<IDeadAnimation>();
+                if (staticCubeAnim != null)
                 {
-                    anim3.PlayDeadAnimation();
+                    staticCubeAnim.PlayDeadAnimation();
                 }
-                Destroy(gameObject.gameObject.transform.parent.parent.gameObject);
+                Destroy(transform.parent.parent.gameObject);
                 break;
             case "Door":
-                Destroy(gameObject.gameObject.transform.parent.gameObject);
+                Destroy(transform.parent.gameObject);
                 break;
             case "Vector":
-                int.TryParse(transform.parent.parent.gameObject.name, out int num);
+                int.TryParse(transform.parent.parent.gameObject.name, out int pieceIndex);
                 if (transform.parent.parent.parent != null)
-                    transform.parent.parent.parent.gameObject.GetComponent<TotemStack>().Fall(num);
-                Destroy(gameObject.gameObject.transform.parent.parent.gameObject);
+                    transform.parent.parent.parent.gameObject.GetComponent<TotemStack>().Fall(pieceIndex);
+                Destroy(transform.parent.parent.gameObject);
                 break;
             case "Upper":
                 break;
