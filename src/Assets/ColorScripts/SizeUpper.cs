@@ -2,23 +2,23 @@ using UnityEngine;
 
 public class SizeUpper : MonoBehaviour, ISizeNumber
 {
-    private Transform num;
+    private Transform numberTransform;
 
     private void Start()
     {
-        num = transform.GetChild(0).GetChild(0);
+        numberTransform = transform.GetChild(0).GetChild(0);
         SetNumber(transform.GetComponent<HPManager>().Health);
     }
 
     public void SetNumber(float number)
     {
-        if (num == null)
+        if (numberTransform == null)
         {
             return;
         }
 
         float aux = 0.7f + number.ToString().Length * 0.3f;
-        num.localScale = Vector3.one / aux;
+        numberTransform.localScale = Vector3.one / aux;
 
         transform.parent.GetComponent<AddUpForce>().SetForce(number);
     }

@@ -10,8 +10,8 @@ public class FloatingTextManager : MonoBehaviour
 
     public void ShowInfoText(string texto)
     {
-        GameObject texto2 = Instantiate(text, transform.position, Quaternion.identity);
-        FloatingText floatingText = texto2.GetComponent<FloatingText>();
+        GameObject textObject = Instantiate(text, transform.position, Quaternion.identity);
+        FloatingText floatingText = textObject.GetComponent<FloatingText>();
         if (floatingText != null)
         {
             if (fromCenter)

@@ -10,8 +10,8 @@ public class Giro : MonoBehaviour
     #endregion
     private bool canGiro;
     private bool inGiro;
-    private Coroutine myCoroutine1;
-    private Coroutine myCoroutine2;
+    private Coroutine giroCoroutine;
+    private Coroutine giroMovCoroutine;
     void Start()
     {
         canGiro = true;
@@ -19,19 +19,19 @@ public class Giro : MonoBehaviour
     public void DoGiro()
     {
         if(canGiro && !inGiro)
-            myCoroutine1 = StartCoroutine(StartGiro());
+            giroCoroutine = StartCoroutine(StartGiro());
     }
 
     IEnumerator StartGiro()
     {
         blockAction.CantRotate();
         blockAction.CantShoot();
-        myCoroutine2 = StartCoroutine(GiroMov());
-        yield return myCoroutine2;
+        giroMovCoroutine = StartCoroutine(GiroMov());
+        yield return giroMovCoroutine;
         blockAction.CanRotate();
         blockAction.CanShoot();
-        myCoroutine1 = null;
-        myCoroutine2 = null;
+        giroCoroutine = null;
+        giroMovCoroutine = null;
         inGiro = false;
     }
     IEnumerator GiroMov()
@@ -61,12 +61,12 @@ public class Giro : MonoBehaviour
     }
     public void CancelGiro(int version = 0)
     {
-        if(version == 0 && myCoroutine1 != null && myCoroutine2 != null)
+        if(version == 0 && giroCoroutine != null && giroMovCoroutine != null)
         {
-            StopCoroutine(myCoroutine1);
-            StopCoroutine(myCoroutine2);
-            myCoroutine1 = null;
-            myCoroutine2 = null;
+            StopCoroutine(giroCoroutine);
+            StopCoroutine(giroMovCoroutine);
+            giroCoroutine = null;
+            giroMovCoroutine = null;
             blockAction.CanRotate();
             blockAction.CanShoot();
             inGiro = false;

@@ -7,8 +7,8 @@ public class LeafBoss : BaseBehaviour
     private CameraEffects cameraEffects;
 
     private bool oneTime;
-    private bool oneTime2;
-    private bool oneTime3;
+    private bool waitedAfterZoom;
+    private bool spawnedFirstCubitos;
 
     public GameObject leafCubitosToSpawn;
 
@@ -56,9 +56,9 @@ public class LeafBoss : BaseBehaviour
 
 
         if (cameraEffects != null) cameraEffects.ZoomEffect(transform.GetChild(0).GetChild(0).position + new Vector3(0, 25, -30), 0.8f, 2f);
-        if (!oneTime2)
+        if (!waitedAfterZoom)
         {
-            oneTime2 = true;
+            waitedAfterZoom = true;
             yield return new WaitForSeconds(5f);
         }
 
@@ -72,9 +72,9 @@ public class LeafBoss : BaseBehaviour
                 yield return new WaitForSeconds(CubeRotationObject.GetTime()+1.5f);
 
             }
-            if (!oneTime3)
+            if (!spawnedFirstCubitos)
             {
-                oneTime3 = true;
+                spawnedFirstCubitos = true;
                 yield return StartCoroutine(SpawnLeafCubitos());
             } else if (Random.Range(0, 100) < 30)
             {

@@ -6,11 +6,11 @@ public class DetectDistanceWall : MonoBehaviour
     private void Awake()
     {
         int ignorePlayerLayer = LayerMask.NameToLayer("IgnorePlayer");
-        int ignorePlayerLayer2 = LayerMask.NameToLayer("IgnoreLaser");
-        int ignorePlayerLayer3 = LayerMask.NameToLayer("IgnoreInteractable");
-        int ignorePlayerLayer4 = LayerMask.NameToLayer("IgnoreLaserAndRotationCube");
+        int ignoreLaserLayer = LayerMask.NameToLayer("IgnoreLaser");
+        int ignoreInteractableLayer = LayerMask.NameToLayer("IgnoreInteractable");
+        int ignoreLaserAndRotationCubeLayer = LayerMask.NameToLayer("IgnoreLaserAndRotationCube");
         
-        layerMask = ~(1 << ignorePlayerLayer) & ~(1 << ignorePlayerLayer2) & ~(1 << ignorePlayerLayer3) & ~(1 << ignorePlayerLayer4);
+        layerMask = ~(1 << ignorePlayerLayer) & ~(1 << ignoreLaserLayer) & ~(1 << ignoreInteractableLayer) & ~(1 << ignoreLaserAndRotationCubeLayer);
     }
 
 

@@ -14,8 +14,8 @@ public class CubeRotation : MonoBehaviour
     private Quaternion rotYMinus180 = Quaternion.AngleAxis(180, new Vector3(0, -1, 0));
     private Quaternion rotY180 = Quaternion.AngleAxis(180, new Vector3(0, 1, 0));
 
-    private float angle1;
-    private float angle3;
+    private float angleX;
+    private float angleZ;
 
     private float rs;
     private bool sr;
@@ -90,7 +90,7 @@ public class CubeRotation : MonoBehaviour
         {
             rs = 1 / timeRotation;
             velocityInterpolate += Time.fixedDeltaTime * rs;
-            transform.localRotation = Quaternion.Lerp(inicialPosRot, Quaternion.Euler(angle1, 0, angle3), velocityInterpolate);
+            transform.localRotation = Quaternion.Lerp(inicialPosRot, Quaternion.Euler(angleX, 0, angleZ), velocityInterpolate);
             if (velocityInterpolate >= 1)
             {
 
@@ -98,8 +98,8 @@ public class CubeRotation : MonoBehaviour
                 GetComponent<MantainRotation>().SetParentRotationWithoutAffectingChild(new Vector3(0, 0, 0));
                 transform.GetChild(0).GetComponent<MantainRotation>().SetParentRotationWithoutAffectingChild(new Vector3(0, 0, 0));
 
-                angle3 = 0;
-                angle1 = 0;
+                angleZ = 0;
+                angleX = 0;
                 sr = false;
                 dir = 0;
 
@@ -121,7 +121,7 @@ public class CubeRotation : MonoBehaviour
             inicialPosRot = transform.localRotation;
             velocityInterpolate = 0;
             GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(0, 0, offSetMov));
-            angle1 = 90f;
+            angleX = 90f;
             sr = true;
             dir = 1;
         }
@@ -151,7 +151,7 @@ public class CubeRotation : MonoBehaviour
             inicialPosRot = transform.localRotation;
             velocityInterpolate = 0;
             GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(-offSetMov, 0, 0));
-            angle3 = 90f;
+            angleZ = 90f;
             sr = true;
             dir = 2;
         }
@@ -180,7 +180,7 @@ public class CubeRotation : MonoBehaviour
             inicialPosRot = transform.localRotation;
             velocityInterpolate = 0;
             GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(0, 0, -offSetMov));
-            angle1 = -90f;
+            angleX = -90f;
             sr = true;
             dir = 3;
         }
@@ -208,7 +208,7 @@ public class CubeRotation : MonoBehaviour
             inicialPosRot = transform.localRotation;
             velocityInterpolate = 0;
             GetComponent<MantainPosition>().ChangeParentPositionWithoutAffectingChild(transform.localPosition + new Vector3(offSetMov, 0, 0));
-            angle3 = -90f;
+            angleZ = -90f;
             sr = true;
             dir = 4;
         }

@@ -28,13 +28,13 @@ public class Dodge : MonoBehaviour
     private bool inDodge;
     private bool inDodgeSlow;
     private int countDodgeSlow;
-    private Coroutine tmpCoro;
+    private Coroutine dodgeSlowCoroutine;
 
     private bool canDodge;
     private bool canDodgeSlow;
 
-    private Coroutine myCoroutine;
-    private Coroutine myCoroutine2;
+    private Coroutine dodgeCoroutine;
+    private Coroutine doDodgeGeneralCoroutine;
 
     private Rigidbody rb;
     private bool inAnyDodge;
@@ -177,13 +177,13 @@ public class Dodge : MonoBehaviour
                 {
                     if (countDodgeSlow != maxDodgeSlow)
                     {
-                        StopCoroutine(tmpCoro);
+                        StopCoroutine(dodgeSlowCoroutine);
                     }
 
                     countDodgeSlow--;
                     inDodgeSlow = true;
 
-                    tmpCoro = StartCoroutine(
+                    dodgeSlowCoroutine = StartCoroutine(
                         StartDodgeSlow(movmentInput.x, movmentInput.y, dodgeSpeed, timeDodge));
                     return;
                 }
@@ -207,7 +207,7 @@ public class Dodge : MonoBehaviour
                     audioManager.PlayCommonAudio("Dash");
                 }
 
-                myCoroutine = StartCoroutine(
+                dodgeCoroutine = StartCoroutine(
                     StartDodge(movmentInput.x, movmentInput.y, dodgeSpeed, timeDodge));
 
                 // Importante: solo activamos el bloqueo aéreo si NO es boost
@@ -253,9 +253,9 @@ public class Dodge : MonoBehaviour
         {
             inDodge = true;
             blockActions.CantMove();
-            myCoroutine2 = StartCoroutine(StartDoDodgeGeneral(horizontal, vertical, velocidad, timeDodge));
+            doDodgeGeneralCoroutine = StartCoroutine(StartDoDodgeGeneral(horizontal, vertical, velocidad, timeDodge));
 
-            yield return myCoroutine2;
+            yield return doDodgeGeneralCoroutine;
             inDodge = false;
             blockActions.CanMove();
         }
@@ -296,10 +296,10 @@ public class Dodge : MonoBehaviour
 
     public void CancelDodge()
     {
-        if (myCoroutine != null && myCoroutine2 != null)
+        if (dodgeCoroutine != null && doDodgeGeneralCoroutine != null)
         {
-            StopCoroutine(myCoroutine);
-            StopCoroutine(myCoroutine2);
+            StopCoroutine(dodgeCoroutine);
+            StopCoroutine(doDodgeGeneralCoroutine);
 
             blockActions.CanMove();
 
