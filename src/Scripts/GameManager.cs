@@ -16,7 +16,7 @@ public class GameManager : MonoBehaviour
     public bool gameOverOn = true;
     public int lastDeviceIdUsed = -1;
     public List<PlayerInput> playersList = new List<PlayerInput>();
-    private PlayerInputManager playerInput;
+    private PlayerInputManager playerInputManager;
 
     public bool multiplayer;
 
@@ -177,9 +177,9 @@ public class GameManager : MonoBehaviour
     public void ConnectControlRegister(Dictionary<int, int> jugadores)
     {
         DestroyPanel();
-        if (playerInput != null)
+        if (playerInputManager != null)
         {
-            playerInput.enabled = true;
+            playerInputManager.enabled = true;
         }
         this.jugadores = jugadores;
         connectedPlayers = true;
@@ -187,11 +187,11 @@ public class GameManager : MonoBehaviour
 
     public void ShowPanelConnectControl()
     {
-        GameObject temp = GameObject.Find("PlayerManager");
-        if (temp != null)
+        GameObject playerManagerObject = GameObject.Find("PlayerManager");
+        if (playerManagerObject != null)
         {
-            playerInput = temp.GetComponent<PlayerInputManager>();
-            playerInput.enabled = false;
+            playerInputManager = playerManagerObject.GetComponent<PlayerInputManager>();
+            playerInputManager.enabled = false;
         }
         GameObject canvasObject = GameObject.Find("CanvasConnect");
         canvasParent = canvasObject != null ? canvasObject.transform : null;

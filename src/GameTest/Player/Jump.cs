@@ -86,10 +86,9 @@ public class Jump : MonoBehaviour
         if(!Application.isPlaying)
             return;
         
-        Vector3 downDist = transform.position;
 
         Gizmos.color = Color.yellow;
-        Gizmos.DrawWireCube(downDist + Vector3.down * rayDistance , boxCastHalfExtents * 2);
+        Gizmos.DrawWireCube(transform.position + Vector3.down * rayDistance , boxCastHalfExtents * 2);
     }
 
     public void CanJump()

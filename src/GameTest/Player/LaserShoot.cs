@@ -130,7 +130,7 @@ public class LaserShoot : MonoBehaviour
             laserBullet.GetComponent<VolumetricLines.VolumetricLineBehavior>().LineColor = bseColor;
             laserBullet.transform.SetParent(transform);
 
-            var _main = laserBullet.transform.GetChild(0).GetComponent<ParticleSystem>().velocityOverLifetime;
+            var velocityOverLifetime = laserBullet.transform.GetChild(0).GetComponent<ParticleSystem>().velocityOverLifetime;
             float powerAchieved = 0;
             float timeCharge = 0;
             float vel = velChargeEffect;
@@ -140,11 +140,11 @@ public class LaserShoot : MonoBehaviour
                 if(timeMaxCharge > timeCharge)
                 {
                     timeCharge += Time.deltaTime;
-                    _main.radialMultiplier += vel * Time.deltaTime;
+                    velocityOverLifetime.radialMultiplier += vel * Time.deltaTime;
                 }
                 else
                 {
-                    _main.radialMultiplier = 800f;
+                    velocityOverLifetime.radialMultiplier = 800f;
                 }
                 powerAchieved = timeCharge / timeMaxCharge;
                 yield return null;

@@ -47,7 +47,7 @@ public class Nivel1 : MonoBehaviour
     {
         StartCoroutine(InitializeAfterOneFrame());
         StartCoroutine(CheckConditionsAndPlay());
-        StartCoroutine(CheckConditionsAndPlay2());
+        StartCoroutine(CheckCubitosSection1AndPlay());
         moni.ChangeSpeed(100f);
         moni.SetTexto("¡Hola!, bienvenido al primer nivel");
         Invoke("auxInitialTextMoni", 7f);
@@ -167,7 +167,7 @@ public class Nivel1 : MonoBehaviour
         }
     }
 
-    private IEnumerator CheckConditionsAndPlay2()
+    private IEnumerator CheckCubitosSection1AndPlay()
     {
         yield return new WaitUntil(() =>
         {

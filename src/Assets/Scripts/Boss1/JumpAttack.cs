@@ -38,12 +38,12 @@ public class JumpAttack : MonoBehaviour
         Vector3 scale = transform.GetChild(0).transform.localScale;
 
         //Creación de las dos grietas
-        GameObject crackp1 = Instantiate(crack, transform.position - 0.085f * Vector3.right, Quaternion.identity);
-        crackp1.transform.localScale = new Vector3(scale.x * 3, 0.001f, scale.z * 3);
-        crackp1.transform.parent = null;
-        GameObject blackcrackp1 = Instantiate(crackBlack, transform.position, Quaternion.identity);
-        blackcrackp1.transform.localScale = new Vector3(scale.x * 3, 0.001f, scale.z * 3);
-        blackcrackp1.transform.parent = null;
+        GameObject crackInstance = Instantiate(crack, transform.position - 0.085f * Vector3.right, Quaternion.identity);
+        crackInstance.transform.localScale = new Vector3(scale.x * 3, 0.001f, scale.z * 3);
+        crackInstance.transform.parent = null;
+        GameObject blackCrackInstance = Instantiate(crackBlack, transform.position, Quaternion.identity);
+        blackCrackInstance.transform.localScale = new Vector3(scale.x * 3, 0.001f, scale.z * 3);
+        blackCrackInstance.transform.parent = null;
 
     }
 

@@ -16,10 +16,10 @@ public class TimeManagerButton : MonoBehaviour
         // Obtener el TimeManager si no está asignado.
         if (timeManager == null)
         {
-            GameObject temp = GameObject.Find("TimeManager");
-            if (temp!=null)
+            GameObject timeManagerObject = GameObject.Find("TimeManager");
+            if (timeManagerObject!=null)
             {
-                timeManager = temp.GetComponent<TimeManager>();
+                timeManager = timeManagerObject.GetComponent<TimeManager>();
             }
         }
 

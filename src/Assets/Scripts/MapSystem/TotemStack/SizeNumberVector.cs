@@ -17,8 +17,8 @@ public class SizeNumberVector : MonoBehaviour, ISizeNumber
     private float initialHeight = 3f;
 
 
-    private float originalValue1 = 1.5f;
-    private float originalValue2 = 3f;
+    private float originalWidth = 1.5f;
+    private float originalHeight = 3f;
     private float originalValueNum = 0.1f;
 
     private void OnValidate()
@@ -36,12 +36,12 @@ public class SizeNumberVector : MonoBehaviour, ISizeNumber
 
         transform.localScale = new Vector3(initialWidht * multiply, initialHeight, initialWidht * multiply);
 
-        Transform grandChild = transform.GetDeepChild(0);
-        List<Transform> allChild = grandChild.GetAllChildren();
+        Transform firstChild = transform.GetDeepChild(0);
+        List<Transform> allChild = firstChild.GetAllChildren();
         foreach (Transform child in allChild)
         {
             Transform numberTotem = child.GetDeepChild(0, 0);
-            Vector3 scale = new Vector3(originalValueNum * (initialWidht / originalValue1), originalValueNum * ((initialWidht * multiply) / initialHeight), originalValueNum * (initialWidht / originalValue1));
+            Vector3 scale = new Vector3(originalValueNum * (initialWidht / originalWidth), originalValueNum * ((initialWidht * multiply) / initialHeight), originalValueNum * (initialWidht / originalWidth));
             int numChars = number.ToString().Length; 
             numberTotem.localScale = new Vector3(scale.x, scale.y, scale.z) / (0.7f + numChars * 0.35f / (initialHeight / initialWidht)) * (numChars >= 3 ?0.75f : 1f);
         }
@@ -54,7 +54,7 @@ public class SizeNumberVector : MonoBehaviour, ISizeNumber
 
     public void setInitialWidth(float value)
     {
-        originalValue1 = value;
+        originalWidth = value;
         this.initialWidht = value;
         changeInitialValues();
     }
@@ -65,7 +65,7 @@ public class SizeNumberVector : MonoBehaviour, ISizeNumber
 
     public void setInitialHeight(float value)
     {
-        originalValue2 = value;
+        originalHeight = value;
         this.initialHeight = value;
         changeInitialValues();
     }
@@ -92,14 +92,14 @@ public class SizeNumberVector : MonoBehaviour, ISizeNumber
 
     public void changeInitialValues()
     {
-        originalValue1 = initialWidht;
-        originalValue2 = initialHeight;
+        originalWidth = initialWidht;
+        originalHeight = initialHeight;
         transform.localScale = new Vector3(initialWidht, initialHeight, initialWidht);
         transform.localPosition = Vector3.up * initialHeight / 2f;
         Transform numberTotem;
 
-        Transform grandChild = transform.GetDeepChild(0);
-        List<Transform> allChild = grandChild.GetAllChildren();
+        Transform firstChild = transform.GetDeepChild(0);
+        List<Transform> allChild = firstChild.GetAllChildren();
 
         foreach (Transform child in allChild)
         {
