@@ -90,7 +90,7 @@ public class BossEarthWaveAttack : MonoBehaviour
         waveCoroutine = null;
     }
 
-    private System.Collections.IEnumerator LiftOverTime(Transform obj, Vector3 targetPos, float speed)
+    private IEnumerator LiftOverTime(Transform obj, Vector3 targetPos, float speed)
     {
         Vector3 startPos = obj.position;
         float t = 0f;

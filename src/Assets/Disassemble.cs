@@ -27,7 +27,7 @@ public class Disassemble : MonoBehaviour
     {
         boss1DisassembleScript = GetComponentInParent<Boss1Disassemble>();
         hpManager = GetComponent<HPManager>();
-        canvasNumeros = transform.gameObject.transform.GetChild(0).gameObject;
+        canvasNumeros = transform.GetChild(0).gameObject;
         rb = GetComponent<Rigidbody>();
 
         rb.useGravity = false;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public interface IGeneralColor
 {
-    void ApplyColor(Material mat1, Material mat2);
+    void ApplyColor(Material materialToAssignFaces, Material materialToAssignCube);
     Material GetFacesMaterial();
     Material GetCubeMaterial();
 }

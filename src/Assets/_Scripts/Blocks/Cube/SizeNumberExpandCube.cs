@@ -91,11 +91,11 @@ public class SizeNumberExpandCube : MonoBehaviour, ISizeNumber
 
     private void SetNumberTxtSize(float number)
     {
-        var childList = TransformExtensions.GetAllChildren(TransformExtensions.GetDeepChild(transform, 0));
+        var childList = transform.GetDeepChild(0).GetAllChildren();
 
         foreach(Transform cara in childList)
         {
-            Transform text = TransformExtensions.GetDeepChild(cara, 0, 0);
+            Transform text = cara.GetDeepChild(0, 0);
             float digitCount = number.ToString().Length;
             float scale = digitCount > 1 ? 2f / digitCount : digitCount;
             if(number == 0)

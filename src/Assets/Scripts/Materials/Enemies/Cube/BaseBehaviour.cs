@@ -448,7 +448,7 @@ public class BaseBehaviour : MonoBehaviour
         Debug.Log(arrayString);
     }
 
-    private static void PrintList2(List<float> arr)
+    private static void PrintListFloat(List<float> arr)
     {
         string arrayString = "[";
         for (int i = 0; i < arr.Count; i++)
