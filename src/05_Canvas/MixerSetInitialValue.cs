@@ -6,7 +6,7 @@ public class MixerSetInitialValue : MonoBehaviour
 
 	private void Awake()
 	{
-		Object.DontDestroyOnLoad(gameObject);
+		DontDestroyOnLoad(gameObject);
 		float volumeValue = 0.35f;
 		mixer.SetFloat("masterVolume", Mathf.Log10(volumeValue) * 20);
 		mixer.SetFloat("soundFXVolume", Mathf.Log10(volumeValue) * 20);

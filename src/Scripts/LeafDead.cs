@@ -9,7 +9,7 @@ public class LeafDead : MonoBehaviour, IDeadAnimation
         if (deadEffectPrefab != null)
         {
             Vector3 scale = transform.GetChild(0).transform.localScale;
-            GameObject effect = Object.Instantiate(deadEffectPrefab, gameObject.transform.position, Quaternion.Euler(-90f, 0f, 0f));
+            GameObject effect = Instantiate(deadEffectPrefab, gameObject.transform.position, Quaternion.Euler(-90f, 0f, 0f));
 
             ParticleSystem ps = effect.GetComponent<ParticleSystem>();
             ParticleSystemRenderer psr = effect.GetComponent<ParticleSystemRenderer>();

@@ -15,7 +15,7 @@ public class CallFuFuButton : MonoBehaviour, IButton
 	}
 	private void Start()
 	{
-		playerManager = Object.FindObjectOfType<PlayerManager>();
+		playerManager = FindObjectOfType<PlayerManager>();
 		if (playerManager == null)
 		{
 			Debug.LogError("PlayerManager no encontrado en la escena.");
