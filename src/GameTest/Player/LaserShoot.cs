@@ -89,8 +89,7 @@ public class LaserShoot : MonoBehaviour
             Debug.Log("Comienza disparo laser");
             audioManager.PlayCommonAudio("Charge");
             blockActions.CantShoot();
-            Vector3 forwardObject = transform.forward * 1;
-            Vector3 positionObject = transform.position + forwardObject;
+            Vector3 positionObject = transform.position + transform.forward;
             Quaternion rotationObject = transform.GetChild(0).rotation * Quaternion.Euler(0, 0, 90);
 
             laserBullet = Instantiate(objectBaseToShootPrefab , positionObject, rotationObject);
